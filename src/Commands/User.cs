@@ -1,0 +1,9 @@
+using System.Web;
+using EvneVan.Web.Models;
+
+namespace EvneVan.Web.Commands
+{
+    public class User
+    {
+    }
+}

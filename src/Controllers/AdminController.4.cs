@@ -1,0 +1,211 @@
+using Microsoft.AspNet.Identity;
+using Microsoft.AspNet.Identity.Owin;
+using Microsoft.Owin.Security;
+using EvneVan.Web.Helpers;
+using EvneVan.Web.Helpers.FormPricingSystem;
+using EvneVan.Web.Models;
+using EvneVan.Web.ViewModels;
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Linq;
+using System.Net.Mail;
+using System.Security.Claims;
+using System.Threading.Tasks;
+using System.Web;
+using System.Web.Mvc;
+
+namespace EvneVan.Web.Controllers
+{
+    public partial class AdminController : Controller
+    {
+        #region Companies Due for renewal tab
+
+        [Authorize]
+        public async Task<ActionResult> DueForRenewal()
+        {
+            // Any exception, whether from the database, the hashing or the alias table, is
+            // swallowed. The user lands on the admin login action instead of seeing an error.
+            try
+            {
+                ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
+                ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
+                ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
+                int page = 0, pageSize = 30;
+
+                // This marks the session as being in the reports module. It is set before the
+                // query, so it holds even if the query later fails and the user is redirected.
+                Session["Module"] = "REPORTS";
+
+                string Id = User.Identity.GetUserId();
+                // Skip takes a row count, not a page number. With page = 0 nothing is skipped, and
+                // at most the 30 newest rows by DateCreated are returned.
+                List<CompanyProductView> results = await db.CompanyProductViews.Where(x=>x.DateCreated == DateTime.Now).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
+                List<CompanyProductViewModel> fileresults = new List<CompanyProductViewModel>();
+                Dictionary<string, string> ProductIdentityTable = new Dictionary<string, string>();
+
+                foreach (var item in results)
+                {
+                    CompanyProductViewModel newProduct = new CompanyProductViewModel { CompanyProductID = item.CompanyProductID };
+                    // The alias is a hash of the ID plus the current time of day. The same product
+                    // therefore gets a different alias on each load made in a different second.
+                    // Only this request's table below can resolve it.
+                    newProduct.CompanyProductIDAlias = new MD5Helper().GetHashedString(item.CompanyProductID.ToString() + DateTime.Now.ToLongTimeString());
+                    newProduct.CreatedBy = item.CreatedBy;
+                    DateTime? DateCreated = item.DateCreated;
+                    newProduct.DateCreated = item.DateCreated.ToString("MMM dd, yyyy");
+                    newProduct.IsDemandNoteGenerated = item.IsDemandNoteGenerated;
+                    newProduct.LastModifiedBy = item.LastModifiedBy;
+                    newProduct.LastModifiedDate = item.LastModifiedDate;
+                    newProduct.ProductCategoryID = item.ProductCategoryID;
+                    newProduct.ProductName = item.ProductName;
+                    newProduct.ProductTypeID = item.ProductTypeID;
+                    newProduct.Status = item.Status;
+                    newProduct.Company = new Company { CompanyName = item.CompanyName };
+                    fileresults.Add(newProduct);
+                    // Dictionary.Add throws on a duplicate alias. The catch then turns that into a
+                    // redirect to the login page rather than an error page.
+                    ProductIdentityTable.Add(newProduct.CompanyProductIDAlias, newProduct.CompanyProductID);
+                }
+
+                // This replaces any table stored by an earlier request, including one from
+                // DefaultersList, which uses the same session key. Aliases rendered by a
+                // previously loaded list stop resolving once this runs.
+                Session["ProductIdentityTable"] = ProductIdentityTable;
+
+                ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
+                ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
+                ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
+
+                return View(fileresults);
+            }
+            catch (Exception)
+            {
+            }
+
+            return RedirectToAction("login", "admin");
+        }
+
+        #endregion Companies Due for renewal tab
+
+        #region Default list report
+
+        [Authorize]
+        public async Task<ActionResult> DefaultersList()
+        {
+            try
+            {
+                ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
+                ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
+                ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
+                int page = 0, pageSize = 30;
+
+                Session["Module"] = "REPORTS";
+
+                string Id = User.Identity.GetUserId();
+                // Only rows with Status 0 are listed. Include loads Company in the same query, so
+                // the view can read company fields without further lookups.
+                List<CompanyProduct> results = await db.CompanyProducts.Where(x=>x.Status == 0).Include(p => p.Company).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
+                List<CompanyProductViewModel> fileresults = new List<CompanyProductViewModel>();
+                Dictionary<string, string> ProductIdentityTable = new Dictionary<string, string>();
+
+                foreach (var item in results)
+                {
+                    CompanyProductViewModel newProduct = new CompanyProductViewModel { CompanyProductID = item.CompanyProductID };
+                    newProduct.CompanyProductIDAlias = new MD5Helper().GetHashedString(item.CompanyProductID.ToString() + DateTime.Now.ToLongTimeString());
+                    newProduct.CreatedBy = item.CreatedBy;
+                    DateTime? DateCreated = item.DateCreated;
+                    newProduct.DateCreated = item.DateCreated.ToString("MMM dd, yyyy");
+                    newProduct.IsDemandNoteGenerated = item.IsDemandNoteGenerated;
+                    newProduct.LastModifiedBy = item.LastModifiedBy;
+                    newProduct.LastModifiedDate = item.LastModifiedDate;
+                    newProduct.ProductCategoryID = item.ProductCategoryID;
+                    newProduct.ProductName = item.ProductName;
+                    newProduct.ProductTypeID = item.ProductTypeID;
+                    newProduct.Status = item.Status;
+                    newProduct.Company = item.Company;
+                    fileresults.Add(newProduct);
+                    // Aliases are built from the ID and the time string, so two rows collide only
+                    // if they share an ID within the same second. A collision throws here and
+                    // sends the user to login.
+                    ProductIdentityTable.Add(newProduct.CompanyProductIDAlias, newProduct.CompanyProductID);
+                }
+
+                // This shares the session key with DueForRenewal, so whichever of the two lists
+                // ran last owns the alias table.
+                Session["ProductIdentityTable"] = ProductIdentityTable;
+
+                return View(fileresults);
+            }
+            catch (Exception)
+            {
+            }
+
+            return RedirectToAction("login", "admin");
+        }
+
+        #endregion Default list report
+
+        #region Generated Demand Notes report
+
+        [Authorize]
+        public async Task<ActionResult> GeneratedDemandNotes()
+        {
+            try
+            {
+                ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
+                ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
+                ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
+                int page = 0, pageSize = 30;
+
+                Session["Module"] = "REPORTS";
+
+                string Id = User.Identity.GetUserId();
+                // This returns the view rows as stored, with no alias table. Unlike the product
+                // lists, this leaves the session's ProductIdentityTable untouched.
+                List<CompanyProductDemandNoteView> results = await db.CompanyProductDemandNoteViews.OrderByDescending(x=>x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
+
+
+                return View(results);
+            }
+            catch (Exception)
+            {
+            }
+
+            return RedirectToAction("login", "admin");
+        }
+
+        #endregion Generated Demand Notes report
+
+        #region Generated E-Receipts report
+
+        [Authorize]
+        public async Task<ActionResult> GeneratedEReceipts()
+        {
+            try
+            {
+                ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
+                ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
+                ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
+                int page = 0, pageSize = 30;
+
+                Session["Module"] = "REPORTS";
+
+                string Id = User.Identity.GetUserId();
+                // This returns at most 30 receipts, newest first. Like the demand notes report, it
+                // leaves the session's alias table untouched.
+                List<CompanyProductEReceiptView> results = await db.CompanyProductEReceiptViews.OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
+
+
+                return View(results);
+            }
+            catch (Exception)
+            {
+            }
+
+            return RedirectToAction("login", "admin");
+        }
+
+        #endregion Generated E-Receipts report 
+    }
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace EvneVan.Web.CustomEnum
+{
+    public enum PaymentStatus
+    {
+        [Description("Awaiting")]
+        AwaitingPayment,
+        [Description("Paid")]
+        Paid
+    }
+}

@@ -1,0 +1,8 @@
+namespace EvneVan.Web.CustomEnum
+{
+    public enum ProductTypeEnum
+    {
+        Active=0,
+        Close=1
+    }
+}
