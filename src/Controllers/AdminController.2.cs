@@ -10,7 +10,6 @@ using System.Web;
 using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
-using Microsoft.Owin.Security;
 using EvneVan.Web;
 using EvneVan.Web.Helpers;
 using EvneVan.Web.Models;
@@ -22,9 +21,10 @@ using RestSharp;
 
 namespace EvneVan.Web.Controllers
 {
-    public class AdminController : Controller
+    public partial class AdminController : Controller
     {
-        private ApplicationContext db;
+        private ApplicationContext db = new ApplicationContext();
+        private ApplicationContext context => db;
         public ActionResult SelectReasonForApproval(string id)
         {
             CompanyProductInspection model = new CompanyProductInspection();

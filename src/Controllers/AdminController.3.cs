@@ -8,7 +8,6 @@ using System.Web;
 using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
-using Microsoft.Owin.Security;
 using Newtonsoft.Json;
 using EvneVan.Web.Helpers;
 using EvneVan.Web.Models;
@@ -96,7 +95,7 @@ namespace EvneVan.Web.Controllers
             }
         }
 
-        public async Task<ActionResult> EditProduct(int? id)
+        public async Task<ActionResult> EditProduct(string id)
         {
             if (id == null)
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
@@ -132,7 +131,7 @@ namespace EvneVan.Web.Controllers
             return View(product);
         }
 
-        public async Task<ActionResult> DeleteProduct(int? id)
+        public async Task<ActionResult> DeleteProduct(string id)
         {
             if (id == null) {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);

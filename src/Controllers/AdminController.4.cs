@@ -1,8 +1,6 @@
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
-using Microsoft.Owin.Security;
 using EvneVan.Web.Helpers;
-using EvneVan.Web.Helpers.FormPricingSystem;
 using EvneVan.Web.Models;
 using EvneVan.Web.ViewModels;
 using System;

@@ -72,7 +72,7 @@ namespace EvneVan.Web.Controllers
                 {
                     CompanyProductID = product.CompanyProductID,
                     ProductName = product.ProductName,
-                    DateCreated = product.DateCreated.Value.ToString("MMM dd, yyyy"),
+                    DateCreated = product.DateCreated.ToString("MMM dd, yyyy"),
                     Manufacturer = product.Manufacturer,
                     Country = product.Country,
                     Destination = product.Destination,
@@ -190,7 +190,7 @@ namespace EvneVan.Web.Controllers
                 {
                     CompanyProductID = product.CompanyProductID,
                     Name = product.ProductName,
-                    DateCreated = product.DateCreated.Value.ToString("MMM dd, yyyy"),
+                    DateCreated = product.DateCreated.ToString("MMM dd, yyyy"),
                     Manufacturer = product.Manufacturer,
                     Country = product.Country,
                     Destination = product.Destination,

@@ -11,10 +11,8 @@ using EvneVan.Web.Models;
 using System.Threading.Tasks;
 using System.Dynamic;
 using EvneVan.Web.CustomEnum;
-using EvneVan.Web.KeyList;
 using EvneVan.Web.ViewModels;
 using System.Linq.Expressions;
-using EvneVan.Web.Utils;
 
 namespace EvneVan.Web.Controllers
 {
@@ -585,7 +583,7 @@ namespace EvneVan.Web.Controllers
             
         }
 
-        public async Task<ActionResult> Edit(int? id)
+        public async Task<ActionResult> Edit(long? id)
         {
             EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
             List<EvneVan.Web.Models.Document> documents;

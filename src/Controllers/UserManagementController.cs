@@ -10,7 +10,7 @@ using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
 using Microsoft.AspNet.Identity.EntityFramework;
 using EvneVan.Web.Query;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using EvneVan.Web.Models.Helper;
 
 namespace EvneVan.Web.Controllers
@@ -56,7 +56,7 @@ namespace EvneVan.Web.Controllers
             if (typeof(Users_in_Role_ViewModel).GetProperty(sortColumnName ?? "") != null)
             {
                 string direction = string.Equals(sortDirection, "desc", StringComparison.OrdinalIgnoreCase) ? "desc" : "asc";
-                data = data.OrderBy(sortColumnName + " " + direction).ToList();
+                data = data.AsQueryable().OrderBy(sortColumnName + " " + direction).ToList();
             }
             data = data.Skip(startRec).Take(pageSize).ToList();
             return Json(new { data = data, draw = Request["draw"], recordsTotal = totalRecords, recordsFiltered = recFilter }, JsonRequestBehavior.AllowGet);
@@ -67,7 +67,7 @@ namespace EvneVan.Web.Controllers
 
             return View();
         }
-        public ActionResult Details(int? Id)
+        public ActionResult Details(long? Id)
         {
             if (Id == null)
             {

@@ -1,6 +1,5 @@
 using Microsoft.AspNet.Identity.EntityFramework;
 using Microsoft.AspNet.Identity.Owin;
-using Microsoft.Owin.Security;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 

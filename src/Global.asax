@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="EvneVan.Web.MvcApplication" Language="C#" %>
