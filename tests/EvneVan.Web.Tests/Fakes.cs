@@ -40,6 +40,12 @@ namespace EvneVan.Web.Tests
         public override RequestContext RequestContext { get; set; }
     }
 
+    public sealed class FakeResponse : HttpResponseBase
+    {
+        public override HttpCookieCollection Cookies { get; } = new HttpCookieCollection();
+        public override string ApplyAppPathModifier(string virtualPath) { return virtualPath; }
+    }
+
     public sealed class FakeServer : HttpServerUtilityBase
     {
         public string Root;
@@ -52,6 +58,8 @@ namespace EvneVan.Web.Tests
         private readonly IDictionary items = new Hashtable();
         public readonly FakeRequest FakeRequest = new FakeRequest();
         public readonly FakeServer FakeServer = new FakeServer();
+        public readonly FakeResponse FakeResponse = new FakeResponse();
+        public override HttpResponseBase Response { get { return FakeResponse; } }
         public override HttpSessionStateBase Session { get { return session; } }
         public override HttpRequestBase Request { get { return FakeRequest; } }
         public override HttpServerUtilityBase Server { get { return FakeServer; } }
