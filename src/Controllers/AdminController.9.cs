@@ -11,6 +11,7 @@ namespace EvneVan.Web.Controllers
 {
     public partial class AdminController : Controller
     {
+        [Route("admin/inspectionchecklist/{id}")]
         public async Task<ActionResult> InspectionCheckList(string id)
         {
             try
@@ -65,11 +66,11 @@ namespace EvneVan.Web.Controllers
 
             }
             
-            // Reached only when an exception was caught. It redirects to this same action with no
-            // id, and that request then gets the 400 result above.
-            return RedirectToAction("inspectionchecklist", "admin");
+            // Reached only when an exception was caught. It redirects to the list (id = "" drops the bad alias).
+            return RedirectToAction("inspectionchecklist", "admin", new { id = "" });
         }
 
+        [Route("admin/scheduledinspectionlist/{id}")]
         public async Task<ActionResult> ScheduledInspectionList(string id)
         {
             try
@@ -109,16 +110,15 @@ namespace EvneVan.Web.Controllers
                     CompanyProductBrands = await db.CompanyProductBrands.Where(x => x.CompanyProductID == product.CompanyProductID).OrderByDescending(x => x.DateCreated).ToListAsync()
                 };
 
-                return View(productView);
+                return View("ScheduledInspection", productView);
             }
             catch (Exception ex)
             {
 
             }
 
-            // Reached only when an exception was caught. It redirects to this same action with no
-            // id, and that request then gets the 400 result above.
-            return RedirectToAction("scheduledinspectionlist", "admin");
+            // Reached only when an exception was caught. It redirects to the list (id = "" drops the bad alias).
+            return RedirectToAction("scheduledinspectionlist", "admin", new { id = "" });
         }
 
         public async Task<ActionResult> PushInspectionList(string id)
