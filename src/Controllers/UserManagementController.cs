@@ -71,7 +71,7 @@ namespace EvneVan.Web.Controllers
         {
             if (Id == null)
             {
-                return View("error");
+                return View("Error");
             }
             var adminUser = applicationContext.AdminUsers.Find(Id);
             var roleNames = applicationContext.AspNetRoles.ToList();
@@ -84,11 +84,12 @@ namespace EvneVan.Web.Controllers
         }
         public JsonResult RemoveUserRole(string UserId, string RoleName)
         {
+            UserManager.RemoveFromRole(UserId, RoleName);
             return Json("success", JsonRequestBehavior.AllowGet);
         }
         public JsonResult AssignUserRole(string UserId, string RoleName)
         {
-
+            UserManager.AddToRole(UserId, RoleName);
             return Json("success", JsonRequestBehavior.AllowGet);
         }
         #region Users in Roles

@@ -116,11 +116,11 @@ namespace EvneVan.Web.Controllers
 
 
                 }
-                return RedirectToAction("users", "admin");
+                return RedirectToAction("Index");
             }
             catch (Exception)
             {
-                return RedirectToAction("users", "admin");
+                return RedirectToAction("Index");
             }
         }
 
