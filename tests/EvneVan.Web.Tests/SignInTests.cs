@@ -32,9 +32,11 @@ namespace EvneVan.Web.Tests
             Assert.Equal("Invalid email or password.", form.ViewBag.Message);
             Assert.Empty(wrong.Response.Cookies.AllKeys);
 
-            System.AppDomain.CurrentDomain.SetData(".appVPath", "/"); // FormsAuthentication maps its URLs under the app's path
+            // FormsAuthentication maps its URLs under the app's path; with it set Mono reads settings as a web app's, so unset it after
+            System.AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var right = Prepare(new AdminController());
             var landing = Assert.IsType<RedirectToRouteResult>(right.Login("ada@evnevan.test", "demo@Demo", null));
+            System.AppDomain.CurrentDomain.SetData(".appVPath", null);
             Assert.Equal("Index", landing.RouteValues["action"]);
             var ticket = FormsAuthentication.Decrypt(right.Response.Cookies[FormsAuthentication.FormsCookieName].Value);
             Assert.Equal(userId, ticket.Name);
