@@ -41,7 +41,7 @@ namespace EvneVan.Web.Controllers
             }
             // The redirect happens the same way whether the save succeeded, the model was invalid,
             // or an exception was swallowed.
-            return RedirectToAction("producttypes", "admin");
+            return RedirectToAction("Index", "ProductTypes");
         }
 
 
@@ -117,9 +117,6 @@ namespace EvneVan.Web.Controllers
                                       select e).ToList();
                 var enumList = (from e in enumValuesEnum
                                 select new { ID = (int)e, Title = e.GetDescription().ToString() });
-                emailTemplate.Name = "";
-                emailTemplate.Body = "";
-                emailTemplate.Subject = "";
                 if (ModelState.IsValid)
                 {
                     db.EmailTemplates.Add(emailTemplate);
@@ -164,12 +161,8 @@ namespace EvneVan.Web.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    emailTemplate.Name = "";
-                    emailTemplate.Body = "";
-                    emailTemplate.Subject = "";
                     // Marking the whole entity Modified writes every mapped column from the posted
-                    // values, including the three set just above. Columns not posted are
-                    // overwritten with their defaults.
+                    // values. Columns not posted are overwritten with their defaults.
                     db.Entry(emailTemplate).State = EntityState.Modified;
                     await db.SaveChangesAsync();
                 }
@@ -188,7 +181,7 @@ namespace EvneVan.Web.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            var p = await db.ProductTypes.FindAsync(id);
+            var p = await db.EmailTemplates.FindAsync(id);
             var e = p;
             if (e == null)
             {

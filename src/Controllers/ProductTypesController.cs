@@ -73,7 +73,6 @@ namespace EvneVan.Web.Controllers
         {
             try
             {
-                productType.ProductTypeCode = "";
                 productType.GraduatedRate = 0;
                 productType.GraduatedServiceCharge = 0;
                 productType.ServiceChargeByAttribute = 0;
@@ -94,11 +93,11 @@ namespace EvneVan.Web.Controllers
                 }
 
                 ViewBag.ProductCategoryID = new SelectList(db.ProductCategories, "ProductCategoryID", "Description", productType.ProductCategoryID);
-                return RedirectToAction("producttypes", "admin");
+                return RedirectToAction("Index");
             }
             catch (Exception)
             {
-                return RedirectToAction("producttypes", "admin");
+                return RedirectToAction("Index");
             }
         }
 
@@ -128,7 +127,6 @@ namespace EvneVan.Web.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    productType.ProductTypeCode = "";
                     productType.GraduatedRate = 0;
                     productType.GraduatedServiceCharge = 0;
                     productType.ServiceChargeByAttribute = 0;

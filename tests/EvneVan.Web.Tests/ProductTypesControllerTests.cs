@@ -19,5 +19,35 @@ namespace EvneVan.Web.Tests
 
             Assert.Equal(new[] { "New", "Old" }, ((List<ProductType>)view.Model).Select(x => x.Description));
         }
+
+        [Fact]
+        public async Task A_product_type_is_created_listed_edited_and_deleted()
+        {
+            var created = (RedirectToRouteResult)await Prepare(new ProductTypesController()).Create(new ProductType { ProductCategoryID = 1, ProductTypeCode = "T", Description = "Tyres", ServiceCharge = 500m });
+            Assert.Equal("Index", created.RouteValues["action"]);
+            var type = Assert.Single((List<ProductType>)((ViewResult)await Prepare(new ProductTypesController()).Index()).Model);
+            Assert.Equal("Tyres", type.Description);
+
+            type.Description = "Rims";
+            await Prepare(new ProductTypesController()).Edit(type);
+            Assert.Equal("Rims", ((ProductType)((ViewResult)await Prepare(new ProductTypesController()).Details(type.ProductTypeID)).Model).Description);
+            var edited = (RedirectToRouteResult)await Prepare(new AdminController()).EditProductType(new ProductType { ProductTypeID = type.ProductTypeID, ProductCategoryID = 1, Description = "Wheels", ServiceCharge = 750m });
+            Assert.Equal(new object[] { "Index", "ProductTypes" }, new[] { edited.RouteValues["action"], edited.RouteValues["controller"] });
+
+            var shown = (ProductType)((ViewResult)await Prepare(new AdminController()).DeleteProductType(type.ProductTypeID)).Model;
+            Assert.Equal(new object[] { "Wheels", 750m, type.CreatedDate }, new object[] { shown.Description, shown.ServiceCharge, shown.CreatedDate });
+            await Prepare(new ProductTypesController()).DeleteConfirmed(type.ProductTypeID);
+            Assert.Empty((List<ProductType>)((ViewResult)await Prepare(new ProductTypesController()).Index()).Model);
+        }
+
+        [Fact]
+        public async Task A_missing_id_is_400_and_an_unknown_id_404()
+        {
+            var types = Prepare(new ProductTypesController());
+            var admin = Prepare(new AdminController());
+            var results = new[] { await types.Details(null), await types.Edit((long?)null), await admin.DeleteProductType(null),
+                await types.Details(9), await types.Edit((long?)9), await admin.DeleteProductType(9) };
+            Assert.Equal(new[] { 400, 400, 400, 404, 404, 404 }, results.Select(r => ((HttpStatusCodeResult)r).StatusCode));
+        }
     }
 }
