@@ -80,18 +80,18 @@ namespace EvneVan.Web.Controllers
                         var sessionData = identityTable as Dictionary<string, string>;
                         sessionData.Add(model.CompanyProductIDAlias, model.CompanyProductID);
 
-                        return RedirectToAction("./productdetails/" + model.CompanyProductIDAlias);
+                        return RedirectToAction("pendingproducts", new { id = model.CompanyProductIDAlias });
                     }
                 }
                 ViewBag.CompanyId = new SelectList(db.Companies, "ID", "UserId", product.CompanyID);
 
-                return RedirectToAction("./products");
+                return RedirectToAction("Reports");
 
      
             }
             catch (Exception) {
 
-                return RedirectToAction("./products");
+                return RedirectToAction("Reports");
             }
         }
 

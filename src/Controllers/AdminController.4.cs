@@ -38,7 +38,7 @@ namespace EvneVan.Web.Controllers
                 string Id = User.Identity.GetUserId();
                 // Skip takes a row count, not a page number. With page = 0 nothing is skipped, and
                 // at most the 30 newest rows by DateCreated are returned.
-                List<CompanyProductView> results = await db.CompanyProductViews.Where(x=>x.DateCreated == DateTime.Now).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
+                List<CompanyProductView> results = await db.CompanyProductViews.Where(x=>x.DateOfNextRenewal <= DateTime.Now).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
                 List<CompanyProductViewModel> fileresults = new List<CompanyProductViewModel>();
                 Dictionary<string, string> ProductIdentityTable = new Dictionary<string, string>();
 
