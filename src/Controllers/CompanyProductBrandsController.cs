@@ -552,7 +552,7 @@ namespace EvneVan.Web.Controllers
 
                 if (!ModelState.IsValid)
                 {
-                    return RedirectToAction("index", "products");
+                    return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrand.CompanyProductID);
                 }
 
 
@@ -572,14 +572,14 @@ namespace EvneVan.Web.Controllers
 
                 Session.Remove("ISCREATEPRODUCTBRAND");
 
-                return Redirect(ViewBag.BaseUrl + "/my/productdetails/" + Session["PRODUCTDETAILSID"]);
+                return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrand.CompanyProductID);
             }
             catch (Exception)
             {
                 
             }
 
-            return RedirectToAction("products", "my");
+            return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrand.CompanyProductID);
             
         }
 
@@ -658,28 +658,15 @@ namespace EvneVan.Web.Controllers
         {
             try
             {
-                if (ModelState.IsValid)
+                if (!ModelState.IsValid)
                 {
-                    return Redirect(ViewBag.BaseUrl + "/productdetails/" + companyProductBrandView.CompanyProductID);
+                    return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrandView.CompanyProductID);
                 }
-                var companyProductBrand = new CompanyProductBrand
-                {
-                    BrandName = companyProductBrandView.BrandName,
-                    BusinessType = companyProductBrandView.BusinessType,
-                    CompanyProductID = companyProductBrandView.CompanyProductID,
-                    CompanyProductBrandDocumentID = Guid.NewGuid().ToString(),
-                    CreatedBy = "",
-                    LastModifiedBy = "",
-                    LastModifiedDate = DateTime.Now,
-                    ProductDescription = companyProductBrandView.ProductDescription,
-                    FactoryAddress = companyProductBrandView.FactoryAddress,
-                    ManufacturingProcess = companyProductBrandView.ManufacturingProcess,
-                    PackagingSpecifications = companyProductBrandView.PackagingSpecifications,
-                    ProductComponent = companyProductBrandView.ProductComponent,
-                    ProductTypeID = companyProductBrandView.ProductTypeID
-                };
-
-                db.Entry(companyProductBrand).State = System.Data.Entity.EntityState.Modified;
+                var companyProductBrand = await db.CompanyProductBrands.FindAsync(companyProductBrandView.CompanyProductBrandID);
+                db.Entry(companyProductBrand).CurrentValues.SetValues(companyProductBrandView);
+                companyProductBrand.LastModifiedBy = "";
+                companyProductBrand.LastModifiedDate = DateTime.Now;
+                await db.SaveChangesAsync();
             }
             catch (Exception)
             {
@@ -687,7 +674,7 @@ namespace EvneVan.Web.Controllers
             }
 
 
-            return Redirect(ViewBag.BaseUrl + "/productdetails/" + companyProductBrandView.CompanyProductID);
+            return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrandView.CompanyProductID);
 
         }
 

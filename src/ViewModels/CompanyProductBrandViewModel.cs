@@ -47,6 +47,7 @@ namespace EvneVan.Web.ViewModels
     /// </summary>
     public class CompanyProductBrandView
     {
+        public long CompanyProductBrandID { get; set; }
         public string CompanyProductID { get; set; }
         public string BrandName { get; set; }
         public int BusinessType { get; set; }
