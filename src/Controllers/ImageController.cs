@@ -20,7 +20,7 @@ namespace EvneVan.Web.Controllers
             var path = Server.MapPath("~/Uploads/Images/" + id + ".jpg");
             bool isExists = IsInsideFolder(Server.MapPath("~/Uploads/Images"), path) && System.IO.File.Exists(path);
 
-            return isExists ? File("~/Uploads/Images/" + id + ".jpg", "image/jpg") : null;
+            return isExists ? File(path, "image/jpg") : null;
         }
 
         [HttpPost]
@@ -70,7 +70,7 @@ namespace EvneVan.Web.Controllers
             var path = Server.MapPath("~/DataDirectory/User/Banner/" + id + ".jpg");
             bool isExists = IsInsideFolder(Server.MapPath("~/DataDirectory/User/Banner"), path) && System.IO.File.Exists(path);
 
-            return isExists ? File("~/DataDirectory/User/Banner/" + id + ".jpg", "image/jpg") : null;
+            return isExists ? File(path, "image/jpg") : null;
         }
 
         [HttpPost]

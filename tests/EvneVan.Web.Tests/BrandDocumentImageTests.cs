@@ -123,7 +123,7 @@ namespace EvneVan.Web.Tests
             Execute(Brand);
             var id = ((MessageModel<string>)((JsonResult)await Post(new DocumentController(), Photo).Upload(new Document(), null)).Data).Data;
             Assert.Equal(new Size(230, 230), SizeOf("Uploads/Images/" + id + ".jpg"));
-            Assert.Equal("~/Uploads/Images/" + id + ".jpg", Post(new ImageController(), null).ProductPhoto(id).FileName);
+            Assert.True(File.Exists(Post(new ImageController(), null).ProductPhoto(id).FileName));
 
             await Prepare(new DocumentController()).UpdateChanges(id, "O", "Front");
             var brand = Model<CompanyProductBrandViewModel>(await Prepare(new CompanyProductBrandsController()).Details(1));
