@@ -9,6 +9,7 @@ using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.EntityFramework;
 using Newtonsoft.Json;
+using EvneVan.Web.Helpers;
 using EvneVan.Web.Models;
 using EvneVan.Web.ViewModels;
 using System.Data.Entity;
@@ -17,6 +18,42 @@ namespace EvneVan.Web.Controllers
 {
     public partial class AdminController : Controller
     {
+        public async Task<ActionResult> Companies()
+        {
+            try
+            {
+                ViewBag.Controller = this.HttpContext.Request.RequestContext.RouteData.Values["controller"];
+                ViewBag.Action = "companies";
+                var companies = await db.CompanyViews.OrderByDescending(x => x.DateCreated).ToListAsync();
+                var model = new List<CompanyViewModel>();
+                var identityTable = new Dictionary<string, long>();
+                int identifier = 0;
+                foreach (var company in companies)
+                {
+                    var cvm = new CompanyViewModel
+                    {
+                        CompanyID = company.CompanyID,
+                        CompanyIDAlias = identifier + new MD5Helper().GetHashedString(company.CompanyID.ToString() + company.DateCreated),
+                        CompanyName = company.CompanyName,
+                        ContactPersonName = company.ContactPersonName,
+                        ContactPersonEmail = company.ContactPersonEmail,
+                        StateName = company.StateName,
+                        Status = company.Status,
+                        DateCreated = company.DateCreated
+                    };
+                    model.Add(cvm);
+                    identityTable.Add(cvm.CompanyIDAlias, cvm.CompanyID);
+                    ++identifier;
+                }
+                Session["CompanyIdentityTable"] = identityTable;
+                return View(model);
+            }
+            catch (Exception ex)
+            {
+            }
+            return RedirectToAction("login", "admin");
+        }
+
         public async Task<ActionResult> PendingCompany(string id)
         {
             try
@@ -69,7 +106,7 @@ namespace EvneVan.Web.Controllers
                     Status = company.Status,
                     Tin = company.Tin,
                     WareHouseAddress = company.WareHouseAddress,
-                    UserId = company.WareHouseAddress,
+                    UserId = company.UserId,
                     CompanyProducts = await db.CompanyProducts.Where(x => x.CompanyID == company.CompanyID).OrderByDescending(x => x.DateCreated).ToListAsync()
 
                 };
