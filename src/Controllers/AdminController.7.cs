@@ -57,9 +57,9 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception) { }
 
-            // This redirect carries no id, so the action it reaches returns BadRequest at the null
-            // check.
-            return RedirectToAction("pendingproducts", "admin");
+            // This redirect carries no id (id = "" drops the bad alias), so the action it reaches
+            // returns BadRequest at the null check.
+            return RedirectToAction("pendingproducts", "admin", new { id = "" });
         }
 
         public async Task<ActionResult> paymentconfirmationview(string id)

@@ -97,6 +97,7 @@ namespace EvneVan.Web.Tests
             Assert.Equal("companies", Assert.IsType<RedirectToRouteResult>(await admin.PendingCompany("nope")).RouteValues["action"]);
             await admin.ApprovalChecklist();
             Assert.Equal("approvalchecklist", Assert.IsType<RedirectToRouteResult>(await admin.Approved("nope")).RouteValues["action"]);
+            Assert.Equal("", Assert.IsType<RedirectToRouteResult>(await admin.pendingproducts("nope")).RouteValues["id"]);
             Assert.Equal(404, Assert.IsType<HttpStatusCodeResult>(await admin.ConfirmPayment("nope")).StatusCode);
         }
     }
