@@ -21,7 +21,7 @@ namespace EvneVan.Web.Tests
         }
 
         // Lists a page, then opens the detail action by the alias the list stored, in the same session.
-        private static async Task<CompanyProductViewModel> OpenByAlias(AdminController admin, Task<ActionResult> list, System.Func<string, Task<ActionResult>> detail)
+        private static async Task<CompanyProductViewModel> OpenByAlias(Task<ActionResult> list, System.Func<string, Task<ActionResult>> detail)
         {
             var rows = (List<CompanyProductViewModel>)Assert.IsType<ViewResult>(await list).Model;
             return (CompanyProductViewModel)Assert.IsType<ViewResult>(await detail(rows.Single().CompanyProductIDAlias)).Model;
@@ -31,7 +31,7 @@ namespace EvneVan.Web.Tests
         public async Task J3_payment_confirmation_lists_shows_and_confirm_payment_marks_paid_with_one_e_receipt()
         {
             var admin = Prepare(new AdminController());
-            Assert.Equal("Wire", (await OpenByAlias(admin, admin.PaymentConfirmationList(), admin.paymentconfirmationview)).ProductName);
+            Assert.Equal("Wire", (await OpenByAlias(admin.PaymentConfirmationList(), admin.paymentconfirmationview)).ProductName);
             Assert.Equal("REF1", ((CompanyProductViewModel)Assert.IsType<ViewResult>(await admin.PaymentConfirmationDetails("p1")).Model).ReferenceNumber);
 
             var json = Assert.IsType<JsonResult>(await Prepare(new AdminController()).ConfirmPayment("p1"));
@@ -48,7 +48,7 @@ namespace EvneVan.Web.Tests
         {
             Execute("UPDATE CompanyProductApprovalRequests SET PaymentStatus = 1, PaymentDate = '2024-03-03 00:00:00' WHERE ApprovalRequestID = 'r1'");
             var admin = Prepare(new AdminController());
-            Assert.Equal("Wire", (await OpenByAlias(admin, admin.ApprovalChecklist(), admin.Approved)).ProductName);
+            Assert.Equal("Wire", (await OpenByAlias(admin.ApprovalChecklist(), admin.Approved)).ProductName);
             Assert.Equal("Wire", ((CompanyProductViewModel)Assert.IsType<ViewResult>(await admin.ApprovalCheckDetails("p1")).Model).Name);
         }
 
@@ -56,14 +56,14 @@ namespace EvneVan.Web.Tests
         public async Task J5_disapproved_list_leads_to_the_disapproved_product()
         {
             var admin = Prepare(new AdminController());
-            Assert.Equal("Plug", (await OpenByAlias(admin, admin.DisapprovedProducts(), admin.Disapproved)).ProductName);
+            Assert.Equal("Plug", (await OpenByAlias(admin.DisapprovedProducts(), admin.Disapproved)).ProductName);
         }
 
         [Fact]
         public async Task J8_pending_product_pages_show_the_product_by_alias_and_by_id()
         {
             var admin = Prepare(new AdminController());
-            Assert.Equal("Wire", (await OpenByAlias(admin, admin.PaymentConfirmationList(), admin.pendingproducts)).ProductName);
+            Assert.Equal("Wire", (await OpenByAlias(admin.PaymentConfirmationList(), admin.pendingproducts)).ProductName);
             Assert.Equal("REF2", ((CompanyProductViewModel)Assert.IsType<PartialViewResult>(await admin.PendingProduct("p2")).Model).ReferenceNumber);
             Assert.IsType<PartialViewResult>(await admin.PendingProductProcessDeclaration());
         }
