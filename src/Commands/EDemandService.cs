@@ -28,7 +28,7 @@ namespace EvneVan.Web.Commands
                     request.AddHeader("authorization", "Basic " + encodes);
                     request.AddParameter("application/json", jsondata, ParameterType.RequestBody);
                     IRestResponse<Response> response = client.Execute<Response>(request);
-                    output = response.Data;
+                    output = response.Data ?? output;
                     return output;
                 }
                 else

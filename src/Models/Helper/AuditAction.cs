@@ -30,11 +30,8 @@ namespace EvneVan.Web.Models.Helper
             foreach (Difference item in result.Differences)
             {
                 AuditDelta delta = new AuditDelta();
-                //Property names of nested members start with a dot, so strip it before storing the field name.
-                if (item.PropertyName.Substring(0, 1) == ".")
-                {
-                    delta.FieldName = item.PropertyName.Substring(1, item.PropertyName.Length - 1);
-                }
+                //CompareNETObjects 4.x names the property without the leading dot that older versions put before it.
+                delta.FieldName = item.PropertyName.TrimStart('.');
 
                 delta.ValueBefore = item.Object1Value;
                 delta.ValueAfter = item.Object2Value;
@@ -74,11 +71,8 @@ namespace EvneVan.Web.Models.Helper
             foreach (Difference item in result.Differences)
             {
                 AuditDelta delta = new AuditDelta();
-                //Property names of nested members start with a dot, so strip it before storing the field name.
-                if (item.PropertyName.Substring(0, 1) == ".")
-                {
-                    delta.FieldName = item.PropertyName.Substring(1, item.PropertyName.Length - 1);
-                }
+                //CompareNETObjects 4.x names the property without the leading dot that older versions put before it.
+                delta.FieldName = item.PropertyName.TrimStart('.');
 
                 delta.ValueBefore = item.Object1Value;
                 delta.ValueAfter = item.Object2Value;

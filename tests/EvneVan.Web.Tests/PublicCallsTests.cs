@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EvneVan.Web.Models;
+using EvneVan.Web.Models.DTO;
+using EvneVan.Web.Models.Helper;
+using EvneVan.Web.Query;
+using Xunit;
+
+namespace EvneVan.Web.Tests
+{
+    /// <summary>
+    /// The classes the larger program calls, against the e-demand and SMTP stand-ins (stubs/) that test.sh starts.
+    /// </summary>
+    public class PublicCallsTests : DbTest
+    {
+        static readonly DemandNote Note = new DemandNote { RefCode = "REF-7", Items = new List<Item> {
+            new Item { ItemDescription = "Registration", Amount = "1500.00" }, new Item { ItemDescription = "Service", Amount = "250.50" } } };
+
+        [Fact]
+        public void A_registered_company_moves_from_CompanyTemps_to_Companies()
+        {
+            var form = new RegisterViewModel { CompanyName = "Acme Ltd", ContactPersonName = "Ada Obi", ContactPersonPhoneNumber = "0801",
+                ContactPersonEmail = "ada@evnevan.test", BusinessPhoneNumber = "0802", BusinessAddress = "1 Marina", DateOfIncorporation = DateTime.Today,
+                Tin = "T-1", CACNumber = "RC-1", WareHouseAddress = "2 Wharf", BusinessAddressLocationCode = "LA", CertificateOfIncorporationId = "C-1" };
+            Assert.False(new Commands.Company(new ApplicationContext()).AddCompanyTemp(new RegisterViewModel { CompanyName = "No Tin" }, "user-1"));
+            Assert.True(new Commands.Company(new ApplicationContext()).AddCompanyTemp(form, "user-1"));
+            var context = new ApplicationContext();
+            Assert.True(new Commands.Company(context).MoveToCompanyTable(context.CompanyTemps.Single()));
+
+            using (var db = new ApplicationContext())
+            {
+                Assert.Empty(db.CompanyTemps);
+                var company = db.Companies.Single();
+                Assert.Equal(new[] { "Acme Ltd", "T-1", "user-1" }, new[] { company.CompanyName, company.Tin, company.UserId });
+            }
+        }
+
+        /// <summary>
+        /// Runs call in a new AppDomain over config (default: the test App.config), the test database and data,
+        /// and returns what it leaves in "result": SignInTests' FormsAuthentication makes this domain's
+        /// ConfigurationManager look for a web.config for "/", which has no appSettings.
+        /// </summary>
+        string InNewDomain(CrossAppDomainDelegate call, string data = null, string config = null)
+        {
+            var domain = AppDomain.CreateDomain("calls", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationFile = config ?? AppDomain.CurrentDomain.SetupInformation.ConfigurationFile });
+            domain.SetData("DataDirectory", Folder);
+            domain.SetData("data", data);
+            domain.DoCallBack(call);
+            var result = (string)domain.GetData("result");
+            AppDomain.Unload(domain);
+            return result;
+        }
+
+        static void CallAPI()
+        {
+            AppDomain.CurrentDomain.SetData("result", Newtonsoft.Json.JsonConvert.SerializeObject(new Commands.EDemandService().APICall(Note)));
+        }
+
+        [Fact]
+        public void APICall_returns_the_services_answer_for_the_note_sent()
+        {
+            Assert.Equal("{\"DemandNoteLink\":\"http://127.0.0.1:8091/DemandNote/REF-7\",\"ResponseCode\":\"00\","
+                + "\"ResponseMessage\":\"Demand note REF-7: 2 items, total 1750.50\"}", InNewDomain(CallAPI));
+        }
+
+        [Fact]
+        public void APICall_gives_an_empty_response_when_the_service_is_down()
+        {
+            var config = Path.Combine(Folder, "down.config");
+            File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("127.0.0.1:8091", "127.0.0.1:1"));
+            Assert.Equal("{\"DemandNoteLink\":null,\"ResponseCode\":null,\"ResponseMessage\":null}", InNewDomain(CallAPI, config: config));
+        }
+
+        [Fact]
+        public void The_activation_mail_reaches_the_SMTP_stand_in_with_its_link()
+        {
+            var link = "http://127.0.0.1:8080/admin/activate?token=" + Guid.NewGuid().ToString("N");
+            Assert.Equal("True", InNewDomain(() => AppDomain.CurrentDomain.SetData("result",
+                new Email().SendCompanyActivationEmail("ada@evnevan.test", (string)AppDomain.CurrentDomain.GetData("data")).ToString()), link));
+
+            var mails = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../run/mail");
+            Assert.Single(Directory.GetFiles(mails), f => File.ReadAllText(f).Contains(link));
+        }
+
+        [Fact]
+        public void Mails_whose_template_is_missing_are_not_sent()
+        {
+            Execute("DELETE FROM EmailTemplates");
+            var email = new Email();
+            Assert.False(email.SendCompanyActivationEmail("ada@evnevan.test", "link"));
+            Assert.False(email.SendAdminActivationEmail("ada@evnevan.test", "link"));
+            Assert.False(email.ForgottenPassword("ada@evnevan.test", "link"));
+        }
+
+        [Fact]
+        public void Audit_rows_name_the_changed_field()
+        {
+            var before = new EmailTemplate { EmailTemplateID = 4, Name = "AccountCreation", Subject = "Welcome" };
+            var after = new EmailTemplate { EmailTemplateID = 4, Name = "AccountCreation", Subject = "Activate your account" };
+            new AuditAction().CreateAuditTrail(AuditActionType.Update, 4, before, after);
+            new AuditAction().CreateAuditTrail("user-1", "EditTemplate", "Admin", before, after);
+
+            var change = "[{\"FieldName\":\"Subject\",\"ValueBefore\":\"Welcome\",\"ValueAfter\":\"Activate your account\"}]";
+            using (var db = new ApplicationContext())
+            {
+                Assert.Equal(change, db.AuditTables.Single(x => x.KeyFieldID == "4").Changes);
+                Assert.Equal(change, db.AuditEvents.Single(x => x.UserID == "user-1" && x.Controler == "Admin").EventChange);
+            }
+        }
+    }
+}
