@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using EvneVan.Web.Models;
 using EvneVan.Web.Models.DTO;
 using EvneVan.Web.Models.Helper;
@@ -37,49 +39,38 @@ namespace EvneVan.Web.Tests
             }
         }
 
-        /// <summary>
-        /// Runs call in a new AppDomain over config (default: the test App.config), the test database and data,
-        /// and returns what it leaves in "result": SignInTests' FormsAuthentication makes this domain's
-        /// ConfigurationManager look for a web.config for "/", which has no appSettings.
-        /// </summary>
-        string InNewDomain(CrossAppDomainDelegate call, string data = null, string config = null)
-        {
-            var domain = AppDomain.CreateDomain("calls", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
-                ConfigurationFile = config ?? AppDomain.CurrentDomain.SetupInformation.ConfigurationFile });
-            domain.SetData("DataDirectory", Folder);
-            domain.SetData("data", data);
-            domain.DoCallBack(call);
-            var result = (string)domain.GetData("result");
-            AppDomain.Unload(domain);
-            return result;
-        }
-
-        static void CallAPI()
-        {
-            AppDomain.CurrentDomain.SetData("result", Newtonsoft.Json.JsonConvert.SerializeObject(new Commands.EDemandService().APICall(Note)));
-        }
-
         [Fact]
         public void APICall_returns_the_services_answer_for_the_note_sent()
         {
-            Assert.Equal("{\"DemandNoteLink\":\"http://127.0.0.1:8091/DemandNote/REF-7\",\"ResponseCode\":\"00\","
-                + "\"ResponseMessage\":\"Demand note REF-7: 2 items, total 1750.50\"}", InNewDomain(CallAPI));
+            var response = new Commands.EDemandService().APICall(Note);
+            Assert.Equal("http://127.0.0.1:8091/DemandNote/REF-7", response.DemandNoteLink);
+            Assert.Equal("00", response.ResponseCode);
+            Assert.Equal("Demand note REF-7: 2 items, total 1750.50", response.ResponseMessage);
         }
 
         [Fact]
         public void APICall_gives_an_empty_response_when_the_service_is_down()
         {
+            // the address is read from the config file, so the call runs in an AppDomain whose config names a closed port
             var config = Path.Combine(Folder, "down.config");
             File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("127.0.0.1:8091", "127.0.0.1:1"));
-            Assert.Equal("{\"DemandNoteLink\":null,\"ResponseCode\":null,\"ResponseMessage\":null}", InNewDomain(CallAPI, config: config));
+            var down = AppDomain.CreateDomain("down", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+            down.DoCallBack(() => AppDomain.CurrentDomain.SetData("response", Newtonsoft.Json.JsonConvert.SerializeObject(new Commands.EDemandService().APICall(Note))));
+            var response = (string)down.GetData("response");
+            AppDomain.Unload(down);
+            Assert.Equal("{\"DemandNoteLink\":null,\"ResponseCode\":null,\"ResponseMessage\":null}", response);
         }
 
         [Fact]
         public void The_activation_mail_reaches_the_SMTP_stand_in_with_its_link()
         {
             var link = "http://127.0.0.1:8080/admin/activate?token=" + Guid.NewGuid().ToString("N");
-            Assert.Equal("True", InNewDomain(() => AppDomain.CurrentDomain.SetData("result",
-                new Email().SendCompanyActivationEmail("ada@evnevan.test", (string)AppDomain.CurrentDomain.GetData("data")).ToString()), link));
+            // SendMail's HtmlDecode makes Mono read settings as a web app's: give the other tests back the app's settings
+            var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            var settings = configSystem.GetValue(null);
+            var sent = new Email().SendCompanyActivationEmail("ada@evnevan.test", link);
+            configSystem.SetValue(null, settings);
+            Assert.True(sent);
 
             var mails = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../run/mail");
             Assert.Single(Directory.GetFiles(mails), f => File.ReadAllText(f).Contains(link));
