@@ -19,12 +19,14 @@ dotnet build stubs/EDemand/EDemand.csproj -v q -nologo
 dotnet build stubs/Smtp/Smtp.csproj -v q -nologo
 mkdir -p run/mail
 alive() { [ -f "run/$1.pid" ] && kill -0 "$(cat "run/$1.pid")" 2>/dev/null; }
-alive edemand || { nohup dotnet stubs/EDemand/bin/Debug/net10.0/EDemand.dll --urls "${EDEMAND%/}" > run/edemand.log 2>&1 & echo $! > run/edemand.pid; }
-alive smtp || { OPENSSL_CONF=stubs/Smtp/openssl.cnf nohup dotnet stubs/Smtp/bin/Debug/net10.0/Smtp.dll "$SMTP_PORT" run/mail "$CERT" "$KEY" > run/smtp.log 2>&1 & echo $! > run/smtp.pid; }
+up() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 EDEMAND_PORT=${EDEMAND%/}; EDEMAND_PORT=${EDEMAND_PORT##*:}
+# a stand-in that another checkout runs on the same port serves this one too (its mails go to its own run/mail)
+alive edemand || up "$EDEMAND_PORT" || { nohup dotnet stubs/EDemand/bin/Debug/net10.0/EDemand.dll --urls "${EDEMAND%/}" > run/edemand.log 2>&1 & echo $! > run/edemand.pid; }
+alive smtp || up "$SMTP_PORT" || { OPENSSL_CONF=stubs/Smtp/openssl.cnf nohup dotnet stubs/Smtp/bin/Debug/net10.0/Smtp.dll "$SMTP_PORT" run/mail "$CERT" "$KEY" > run/smtp.log 2>&1 & echo $! > run/smtp.pid; }
 for i in $(seq 1 100); do
-  if alive edemand && alive smtp && (exec 3<>/dev/tcp/127.0.0.1/$EDEMAND_PORT) 2>/dev/null && (exec 3<>/dev/tcp/127.0.0.1/$SMTP_PORT) 2>/dev/null; then
-    echo "stand-ins: e-demand $EDEMAND (pid $(cat run/edemand.pid)), SMTP $HOST:$SMTP_PORT with STARTTLS, mails in run/mail (pid $(cat run/smtp.pid))"
+  if up "$EDEMAND_PORT" && up "$SMTP_PORT"; then
+    echo "stand-ins: e-demand $EDEMAND, SMTP $HOST:$SMTP_PORT with STARTTLS (mails in run/mail); PIDs in run/edemand.pid, run/smtp.pid"
     exit 0
   fi
   sleep 0.2
