@@ -16,7 +16,8 @@ nohup nginx -p "$HERE/run" -c nginx.conf > run/nginx.log 2>&1 &
 echo $! > run/nginx.pid
 for i in $(seq 1 300); do
   if curl -sf -o /dev/null http://127.0.0.1:$PORT/home/index; then
-    echo "EvneVan.Web: http://127.0.0.1:$PORT/ (fastcgi-mono-server4 pid $(cat run/fcgi.pid), nginx pid $(cat run/nginx.pid))"
+    echo "EvneVan.Web: http://127.0.0.1:$PORT/ (fastcgi-mono-server4 pid $(cat run/fcgi.pid), nginx pid $(cat run/nginx.pid)," \
+         "e-demand pid $(cat run/edemand.pid 2>/dev/null), smtp pid $(cat run/smtp.pid 2>/dev/null))"
     exit 0
   fi
   sleep 0.5
