@@ -7,19 +7,9 @@ namespace EvneVan.Web.ViewModels
     /// <summary>
     /// A brand with its photo and documents, as the brand detail pages show it.
     /// </summary>
-    public class CompanyProductBrandViewModel
+    public class CompanyProductBrandViewModel : CompanyProductBrandView
     {
-        public long CompanyProductBrandID { get; set; }
-        public string CompanyProductID { get; set; }
         public string CompanyProductBrandDocumentID { get; set; }
-        public string BrandName { get; set; }
-        public int BusinessType { get; set; }
-        public long ProductTypeID { get; set; }
-        public string ProductDescription { get; set; }
-        public string FactoryAddress { get; set; }
-        public string ManufacturingProcess { get; set; }
-        public string PackagingSpecifications { get; set; }
-        public string ProductComponent { get; set; }
         public DateTime DateCreated { get; set; }
         public string CreatedBy { get; set; }
         public DateTime LastModifiedDate { get; set; }
