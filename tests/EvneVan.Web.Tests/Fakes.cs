@@ -2,8 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Data.SQLite;
 using System.IO;
+using System.Reflection;
 using System.Security.Principal;
 using System.Web;
 using System.Web.Mvc;
@@ -68,10 +70,13 @@ namespace EvneVan.Web.Tests
     }
 
     /// <summary>
-    /// Gives each test a fresh database made from schema.sql, which new ApplicationContext() opens.
+    /// Gives each test a fresh database made from schema.sql, which new ApplicationContext() opens, and the app's own
+    /// settings back after it: Mono reads settings as a web app's once FormsAuthentication or HttpUtility has run.
     /// </summary>
     public abstract class DbTest : IDisposable
     {
+        private static readonly FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+        private readonly object settings = configSystem.GetValue(null);
         protected readonly string Folder = Path.Combine(Path.GetTempPath(), "evnevan-test-" + Guid.NewGuid().ToString("N"));
 
         protected DbTest()
@@ -83,6 +88,7 @@ namespace EvneVan.Web.Tests
 
         public void Dispose()
         {
+            configSystem.SetValue(null, settings);
             SQLiteConnection.ClearAllPools();
             GC.Collect();
             GC.WaitForPendingFinalizers();

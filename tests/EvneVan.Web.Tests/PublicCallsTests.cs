@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using EvneVan.Web.Models;
 using EvneVan.Web.Models.DTO;
 using EvneVan.Web.Models.Helper;
@@ -65,12 +63,7 @@ namespace EvneVan.Web.Tests
         public void The_activation_mail_reaches_the_SMTP_stand_in_with_its_link()
         {
             var link = "http://127.0.0.1:8080/admin/activate?token=" + Guid.NewGuid().ToString("N");
-            // SendMail's HtmlDecode makes Mono read settings as a web app's: give the other tests back the app's settings
-            var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
-            var settings = configSystem.GetValue(null);
-            var sent = new Email().SendCompanyActivationEmail("ada@evnevan.test", link);
-            configSystem.SetValue(null, settings);
-            Assert.True(sent);
+            Assert.True(new Email().SendCompanyActivationEmail("ada@evnevan.test", link));
 
             var mails = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../run/mail");
             Assert.Single(Directory.GetFiles(mails), f => File.ReadAllText(f).Contains(link));

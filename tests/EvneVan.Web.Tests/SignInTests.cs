@@ -1,6 +1,4 @@
-using System.Configuration;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using System.Web.Security;
@@ -34,15 +32,11 @@ namespace EvneVan.Web.Tests
             Assert.Equal("Invalid email or password.", form.ViewBag.Message);
             Assert.Empty(wrong.Response.Cookies.AllKeys);
 
-            // FormsAuthentication maps its URLs under the app's path, and its first use makes Mono read settings as a web
-            // app's: set the path for it, then give the other tests back the app's own path and settings.
-            var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
-            var settings = configSystem.GetValue(null);
+            // FormsAuthentication maps its URLs under the app's path: set it for the call, then unset it (DbTest gives the settings back)
             System.AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var right = Prepare(new AdminController());
             var landing = Assert.IsType<RedirectToRouteResult>(right.Login("ada@evnevan.test", "demo@Demo", null));
             System.AppDomain.CurrentDomain.SetData(".appVPath", null);
-            configSystem.SetValue(null, settings);
             Assert.Equal("Index", landing.RouteValues["action"]);
             var ticket = FormsAuthentication.Decrypt(right.Response.Cookies[FormsAuthentication.FormsCookieName].Value);
             Assert.Equal(userId, ticket.Name);
