@@ -106,11 +106,10 @@ namespace EvneVan.Web.Controllers
                 return HttpNotFound();
 
             var productCategories = db.ProductCategories;
-            var defaultProductCategory = productCategories.FirstOrDefault();
 
             ViewBag.ProductCategories = new SelectList(productCategories, "ProductCategoryID", "Description");
 
-            ViewBag.ProductTypes = db.ProductTypes.Where(x => x.ProductCategoryID == defaultProductCategory.ProductCategoryID);
+            ViewBag.ProductTypes = db.ProductTypes.Where(x => x.ProductCategoryID == product.ProductCategoryID);
 
             return View(product);
         }
@@ -166,7 +165,8 @@ namespace EvneVan.Web.Controllers
                         ProductCategoryID = item.ProductCategoryID,
                         ProductName = item.ProductName,
                         ProductTypeID = item.ProductTypeID,
-                        Status = item.Status
+                        Status = item.Status,
+                        Company = item.Company
 
                     };
 

@@ -50,6 +50,7 @@ namespace EvneVan.Web.Controllers
                     ProductCategoryDescription = product.ProductCategoryDescription,
                     ProductTypeDescription = product.ProductTypeDescription,
                     ServiceCharge = product.ServiceCharge,
+                    ReferenceNumber = product.ReferenceNumber,
                     CompanyProductBrands = await db.CompanyProductBrands.Where(x => x.CompanyProductID == product.CompanyProductID).OrderByDescending(x => x.DateCreated).ToListAsync()
                 };
                 return View(vm);
@@ -93,6 +94,7 @@ namespace EvneVan.Web.Controllers
                     ProductCategoryDescription = product.ProductCategoryDescription,
                     ProductTypeDescription = product.ProductTypeDescription,
                     ServiceCharge = product.ServiceCharge,
+                    ReferenceNumber = product.ReferenceNumber,
                     CompanyProductBrands = await db.CompanyProductBrands.Where(x => x.CompanyProductID == product.CompanyProductID).OrderByDescending(x => x.DateCreated).ToListAsync()
                 };
                 return View(vm);

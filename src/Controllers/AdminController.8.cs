@@ -58,6 +58,7 @@ namespace EvneVan.Web.Controllers
                     ProductCategoryDescription = product.ProductCategoryDescription,
                     ProductTypeDescription = product.ProductTypeDescription,
                     ServiceCharge = product.ServiceCharge,
+                    ReferenceNumber = product.ReferenceNumber,
                     CompanyProductBrands = await db.CompanyProductBrands.Where(x => x.CompanyProductID == product.CompanyProductID).OrderByDescending(x => x.DateCreated).ToListAsync()
                 };
                 if (product == null) { return HttpNotFound(); }
@@ -96,6 +97,7 @@ namespace EvneVan.Web.Controllers
                     ProductCategoryDescription = product.ProductCategoryDescription,
                     ProductTypeDescription = product.ProductTypeDescription,
                     ServiceCharge = product.ServiceCharge,
+                    ReferenceNumber = product.ReferenceNumber,
                     CompanyProductBrands = await db.CompanyProductBrands.Where(x => x.CompanyProductID == product.CompanyProductID).OrderByDescending(x => x.DateCreated).ToListAsync()
                 };
                 if (product == null) { return HttpNotFound(); }

@@ -601,8 +601,6 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                ViewBag.BusinessType = new SelectList(businessTypeList, "ID", "Title");
-
                 if (id == null)
                 {
                     return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
@@ -613,6 +611,7 @@ namespace EvneVan.Web.Controllers
                     return HttpNotFound();
                 }
                 ViewData["CompanyProductID"] = new SelectList(db.CompanyProducts, "CompanyProductID", "ProductName", companyProductBrand.CompanyProductID);
+                ViewBag.BusinessType = new SelectList(businessTypeList, "ID", "Title", companyProductBrand.BusinessType);
                 productPhotoDocument = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
                 documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
 

@@ -32,9 +32,9 @@ namespace EvneVan.Web.Controllers
             try
             {
                 HttpFileCollectionBase files = Request.Files;
-                foreach (var x in files)
+                for (int x = 0; x < files.Count; x++)
                 {
-                    HttpPostedFileBase file = files[x.ToString()];
+                    HttpPostedFileBase file = files[x];
                     if (file.ContentLength > 0)
                     {
                         doc.DocumentID = Guid.NewGuid().ToString();
@@ -47,6 +47,7 @@ namespace EvneVan.Web.Controllers
 
                         db.Documents.Add(doc);
                         await db.SaveChangesAsync();
+                        db.Entry(doc).State = System.Data.Entity.EntityState.Detached;
 
                         string name = Path.GetFileName(file.FileName);
                         string ext = name.Substring(name.LastIndexOf("."));

@@ -174,6 +174,8 @@ namespace EvneVan.Web.Controllers
                 if (ModelState.IsValid)
                 {
                     db.Entry(user).State = EntityState.Modified;
+                    db.Entry(user).Property(x => x.DateCreated).IsModified = false;
+                    user.DateEdited = DateTime.Now;
                     await db.SaveChangesAsync();
                     return RedirectToAction("Index");
                 }

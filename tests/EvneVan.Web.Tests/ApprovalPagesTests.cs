@@ -27,11 +27,13 @@ namespace EvneVan.Web.Tests
             return (CompanyProductViewModel)Assert.IsType<ViewResult>(await detail(rows.Single().CompanyProductIDAlias)).Model;
         }
 
+        private static string Shown(CompanyProductViewModel product) { return product.ProductName + " " + product.ReferenceNumber; }
+
         [Fact]
         public async Task J3_payment_confirmation_lists_shows_and_confirm_payment_marks_paid_with_one_e_receipt()
         {
             var admin = Prepare(new AdminController());
-            Assert.Equal("Wire", (await OpenByAlias(admin.PaymentConfirmationList(), admin.paymentconfirmationview)).ProductName);
+            Assert.Equal("Wire REF1", Shown(await OpenByAlias(admin.PaymentConfirmationList(), admin.paymentconfirmationview)));
             Assert.Equal("REF1", ((CompanyProductViewModel)Assert.IsType<ViewResult>(await admin.PaymentConfirmationDetails("p1")).Model).ReferenceNumber);
 
             var json = Assert.IsType<JsonResult>(await Prepare(new AdminController()).ConfirmPayment("p1"));
@@ -48,7 +50,7 @@ namespace EvneVan.Web.Tests
         {
             Execute("UPDATE CompanyProductApprovalRequests SET PaymentStatus = 1, PaymentDate = '2024-03-03 00:00:00' WHERE ApprovalRequestID = 'r1'");
             var admin = Prepare(new AdminController());
-            Assert.Equal("Wire", (await OpenByAlias(admin.ApprovalChecklist(), admin.Approved)).ProductName);
+            Assert.Equal("Wire REF1", Shown(await OpenByAlias(admin.ApprovalChecklist(), admin.Approved)));
             Assert.Equal("Wire", ((CompanyProductViewModel)Assert.IsType<ViewResult>(await admin.ApprovalCheckDetails("p1")).Model).Name);
         }
 
@@ -56,14 +58,14 @@ namespace EvneVan.Web.Tests
         public async Task J5_disapproved_list_leads_to_the_disapproved_product()
         {
             var admin = Prepare(new AdminController());
-            Assert.Equal("Plug", (await OpenByAlias(admin.DisapprovedProducts(), admin.Disapproved)).ProductName);
+            Assert.Equal("Plug REF2", Shown(await OpenByAlias(admin.DisapprovedProducts(), admin.Disapproved)));
         }
 
         [Fact]
         public async Task J8_pending_product_pages_show_the_product_by_alias_and_by_id()
         {
             var admin = Prepare(new AdminController());
-            Assert.Equal("Wire", (await OpenByAlias(admin.PaymentConfirmationList(), admin.pendingproducts)).ProductName);
+            Assert.Equal("Wire REF1", Shown(await OpenByAlias(admin.PaymentConfirmationList(), admin.pendingproducts)));
             Assert.Equal("REF2", ((CompanyProductViewModel)Assert.IsType<PartialViewResult>(await admin.PendingProduct("p2")).Model).ReferenceNumber);
             Assert.IsType<PartialViewResult>(await admin.PendingProductProcessDeclaration());
         }

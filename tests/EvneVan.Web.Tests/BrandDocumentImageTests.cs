@@ -32,10 +32,9 @@ namespace EvneVan.Web.Tests
 
         sealed class FakeFiles : HttpFileCollectionBase
         {
-            public HttpPostedFileBase file;
-            public override IEnumerator GetEnumerator() { return new[] { "file" }.GetEnumerator(); }
-            public override HttpPostedFileBase this[string name] { get { return file; } }
-            public override HttpPostedFileBase this[int index] { get { return file; } }
+            public HttpPostedFileBase[] files;
+            public override int Count { get { return files.Length; } }
+            public override HttpPostedFileBase this[int index] { get { return files[index]; } }
         }
 
         const string Brand = "INSERT INTO CompanyProductBrands (CompanyProductID, CompanyProductBrandDocumentID, BrandName, ProductTypeID, Status, DateCreated, LastModifiedDate) VALUES ('P1', 'O', 'Acme', 1, 1, '2024-01-01', '2024-01-01');";
@@ -48,7 +47,7 @@ namespace EvneVan.Web.Tests
             http.FakeServer.Root = Folder;
             foreach (var dir in new[] { "Uploads/Images", "Uploads/Documents", "Uploads/Document", "DataDirectory/User/Avatar" })
                 Directory.CreateDirectory(Path.Combine(Folder, dir));
-            http.FakeRequest.FileCollection = new FakeFiles { file = file };
+            http.FakeRequest.FileCollection = new FakeFiles { files = new[] { file } };
             http.FakeRequest.Values["usr"] = usr;
             http.FakeRequest.Values["bnnr"] = usr + ".jpg";
             return controller;
@@ -77,8 +76,10 @@ namespace EvneVan.Web.Tests
             Assert.Equal("http://127.0.0.1:8080" + Page, Url(await brands.SaveChanges(new CompanyProductBrand { CompanyProductBrandID = draft.CompanyProductBrandID, CompanyProductID = "P1", BrandName = "Acme" })));
             Assert.Equal(new { BrandName = "Acme", Status = 1 }, new { Stored().BrandName, Stored().Status });
 
-            var edit = new CompanyProductBrandView { CompanyProductBrandID = draft.CompanyProductBrandID, CompanyProductID = "P1", BrandName = "Acme 2", ProductTypeID = 1 };
+            var edit = new CompanyProductBrandView { CompanyProductBrandID = draft.CompanyProductBrandID, CompanyProductID = "P1", BrandName = "Acme 2", ProductTypeID = 1, BusinessType = 4 };
             Assert.Equal(Page, Url(await Prepare(new CompanyProductBrandsController()).Edit(edit, null)));
+            var form = (PartialViewResult)await Prepare(new CompanyProductBrandsController()).Edit(draft.CompanyProductBrandID);
+            Assert.Equal("Manufacturer", ((SelectList)form.ViewBag.BusinessType).Single(x => x.Selected).Text);
             Assert.Equal(new { BrandName = "Acme 2", Status = 1, draft.CompanyProductBrandDocumentID }, new { Stored().BrandName, Stored().Status, Stored().CompanyProductBrandDocumentID });
 
             await Prepare(new CompanyProductBrandsController()).DeleteConfirmed(draft.CompanyProductBrandID);
@@ -118,11 +119,14 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task Uploaded_image_is_230x230_and_updatechanges_gives_it_to_the_brand()
+        public async Task Each_uploaded_image_is_stored_230x230_and_updatechanges_gives_one_to_the_brand()
         {
             Execute(Brand);
-            var id = ((MessageModel<string>)((JsonResult)await Post(new DocumentController(), Photo).Upload(new Document(), null)).Data).Data;
-            Assert.Equal(new Size(230, 230), SizeOf("Uploads/Images/" + id + ".jpg"));
+            var upload = Post(new DocumentController(), Photo);
+            ((FakeHttpContext)upload.HttpContext).FakeRequest.FileCollection = new FakeFiles { files = new[] { Photo, Photo } };
+            var id = ((MessageModel<string>)((JsonResult)await upload.Upload(new Document(), null)).Data).Data;
+            using (var db = new ApplicationContext())
+                Assert.Equal(new[] { new Size(230, 230), new Size(230, 230) }, db.Documents.ToList().Select(d => SizeOf("Uploads/Images/" + d.DocumentID + ".jpg")));
             Assert.True(File.Exists(Post(new ImageController(), null).ProductPhoto(id).FileName));
 
             await Prepare(new DocumentController()).UpdateChanges(id, "O", "Front");

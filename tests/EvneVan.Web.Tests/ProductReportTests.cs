@@ -37,7 +37,7 @@ namespace EvneVan.Web.Tests
             var admin = Prepare(new AdminController(), "u1");
             var done = (RedirectToRouteResult)await admin.CreateProduct(new CompanyProduct { ProductName = "Cable", ProductCategoryID = 1, ProductTypeID = 1 });
             Assert.Equal("Reports", done.RouteValues["action"]);
-            Assert.Equal(new[] { "Cable" }, await Listed(admin.Reports()));
+            Assert.Equal("Cable Acme", ((List<CompanyProductViewModel>)((ViewResult)await admin.Reports()).Model).Select(x => x.ProductName + " " + x.Company.CompanyName).Single());
 
             var next = (RedirectToRouteResult)await admin.CreateProduct(new CompanyProduct { ProductName = "Paint", ProductCategoryID = 1, ProductTypeID = 1 });
             Assert.Equal("pendingproducts", next.RouteValues["action"]);
@@ -56,16 +56,19 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task Editproduct_shows_the_product_and_saves_the_posted_one_whole()
+        public async Task Editproduct_offers_the_types_of_the_products_category_and_saves_the_posted_product_whole()
         {
             Product("p1", 1, "'2024-01-01 00:00:00'");
-            var shown = (CompanyProduct)((ViewResult)await Prepare(new AdminController(), "u1").EditProduct("p1")).Model;
-            var posted = new CompanyProduct { CompanyProductID = shown.CompanyProductID, CompanyID = shown.CompanyID, ProductName = "Renamed", ProductCategoryID = 1, ProductTypeID = 1, Status = shown.Status, DateCreated = shown.DateCreated };
+            Execute("INSERT INTO ProductCategories (ProductCategoryID, Description, DateCreated) VALUES (2, 'Paints', '2024-01-01'); INSERT INTO ProductTypes (ProductCategoryID, Description) VALUES (2, 'Gloss'); UPDATE CompanyProducts SET ProductCategoryID = 2, ProductTypeID = 2");
+            var page = (ViewResult)await Prepare(new AdminController(), "u1").EditProduct("p1");
+            Assert.Equal("Gloss", ((IQueryable<ProductType>)page.ViewBag.ProductTypes).Single().Description);
+            var shown = (CompanyProduct)page.Model;
+            var posted = new CompanyProduct { CompanyProductID = shown.CompanyProductID, CompanyID = shown.CompanyID, ProductName = "Renamed", ProductCategoryID = 2, ProductTypeID = shown.ProductTypeID, Status = shown.Status, DateCreated = shown.DateCreated };
             Assert.Equal("Index", ((RedirectToRouteResult)await Prepare(new AdminController()).EditProduct(posted)).RouteValues["action"]);
             using (var db = new ApplicationContext())
             {
                 var saved = db.CompanyProducts.Find("p1");
-                Assert.Equal(new object[] { "Renamed", 1, 1L }, new object[] { saved.ProductName, saved.Status, saved.CompanyID });
+                Assert.Equal(new object[] { "Renamed", 1, 1L, 2L }, new object[] { saved.ProductName, saved.Status, saved.CompanyID, saved.ProductTypeID });
                 Assert.Equal(2024, saved.DateCreated.Year);
             }
         }

@@ -42,12 +42,12 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task Edit_saves_the_posted_user_or_shows_it_again_when_invalid()
+        public async Task Edit_saves_the_posted_user_keeping_its_creation_date_or_shows_it_again_when_invalid()
         {
-            Execute("INSERT INTO AdminUsers (Id, UserId, FirstName) VALUES (1, 'u1', 'Ada')");
+            Execute("INSERT INTO AdminUsers (Id, UserId, FirstName, DateCreated) VALUES (1, 'u1', 'Ada', '2024-01-01 00:00:00')");
             var user = new AdminUser { Id = 1, UserId = "u1", FirstName = "Eve", LastName = "Obi" };
             Assert.IsType<RedirectToRouteResult>(await Prepare(new UsersController()).Edit(user));
-            Assert.Equal(1, Count("SELECT COUNT(*) FROM AdminUsers WHERE FirstName = 'Eve' AND LastName = 'Obi'"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM AdminUsers WHERE FirstName = 'Eve' AND LastName = 'Obi' AND DateCreated = '2024-01-01 00:00:00' AND DateEdited > '2026'"));
 
             var invalid = Prepare(new UsersController());
             invalid.ModelState.AddModelError("Id", "bad");

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using EvneVan.Web.Models;
+using Xunit;
+
+namespace EvneVan.Web.Tests
+{
+    /// <summary>
+    /// Pages as the server that test.sh starts renders them (at the BaseUrl setting), with the rows they show written
+    /// to that server's own database in src/App_Data.
+    /// </summary>
+    public class StartedServerTests
+    {
+        static readonly string Server = ConfigurationManager.AppSettings["BaseUrl"];
+        readonly string key = Guid.NewGuid().ToString("N");
+
+        public StartedServerTests()
+        {
+            var folder = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(folder, "src", "App_Data")))
+                folder = Path.GetDirectoryName(folder.TrimEnd('/'));
+            AppDomain.CurrentDomain.SetData("DataDirectory", Path.Combine(folder, "src", "App_Data"));
+        }
+
+        static string Get(string path) { using (var web = new WebClient()) return web.DownloadString(Server + path); }
+
+        // Runs sql with this test's own key as @p0.
+        void Execute(string sql)
+        {
+            using (var db = new ApplicationContext())
+                db.Database.ExecuteSqlCommand(sql, key);
+        }
+
+        [Fact]
+        public void The_menu_opens_the_inspection_lists_from_a_page_with_an_id()
+        {
+            var page = Get("/home/index/5");
+            Assert.Contains("href=\"/Admin/InspectionChecklist\"", page);
+            Assert.Contains("href=\"/Admin/ScheduledInspectionList\"", page);
+        }
+
+        [Fact]
+        public void A_brand_page_names_the_brands_business_type()
+        {
+            Execute("INSERT INTO CompanyProductBrands (CompanyProductID, CompanyProductBrandDocumentID, BrandName, ProductTypeID, BusinessType, Status, DateCreated, LastModifiedDate) VALUES (@p0, @p0, 'Acme', 1, 4, 1, '2024-01-01', '2024-01-01')");
+            long id;
+            using (var db = new ApplicationContext())
+                id = db.CompanyProductBrands.Single(x => x.CompanyProductID == key).CompanyProductBrandID;
+            Assert.Contains("<td>BusinessType</td><td>Manufacturer</td>", Get("/companyproductbrands/details/" + id));
+        }
+
+        [Fact]
+        public void The_addrole_form_adds_the_role_to_the_user_and_the_user_edit_form_has_no_date_boxes()
+        {
+            Execute("INSERT INTO AspNetUsers (Id, UserName) VALUES (@p0, 'ann'); INSERT INTO AdminUsers (UserId, FirstName, DateCreated) VALUES (@p0, 'Ann', '2024-01-01')");
+            var action = Regex.Match(Get("/usermanagement/addrole"), "<form action=\"([^\"]+)\"").Groups[1].Value;
+            using (var web = new WebClient())
+                web.UploadValues(Server + action, new NameValueCollection { { "UserId", key }, { "RoleName", "Test Role" } });
+            using (var db = new ApplicationContext())
+            {
+                Assert.True(db.AspNetUserRoles.Any(x => x.UserId == key && x.RoleId == "8"));
+                var id = db.AdminUsers.Single(x => x.UserId == key).Id;
+                Assert.DoesNotContain("DateCreated", Get("/users/edit/" + id));
+            }
+        }
+    }
+}
