@@ -113,10 +113,10 @@ namespace EvneVan.Web.Tests
             return controller;
         }
 
-        protected static void Execute(string sql)
+        internal static void Execute(string sql, params object[] values)
         {
             using (var db = new ApplicationContext())
-                db.Database.ExecuteSqlCommand(sql);
+                db.Database.ExecuteSqlCommand(sql, values);
         }
     }
 }

@@ -29,13 +29,6 @@ namespace EvneVan.Web.Tests
 
         static string Get(string path) { using (var web = new WebClient()) return web.DownloadString(Server + path); }
 
-        // Runs sql with this test's own key as @p0.
-        void Execute(string sql)
-        {
-            using (var db = new ApplicationContext())
-                db.Database.ExecuteSqlCommand(sql, key);
-        }
-
         [Fact]
         public void The_menu_opens_the_inspection_lists_from_a_page_with_an_id()
         {
@@ -47,7 +40,7 @@ namespace EvneVan.Web.Tests
         [Fact]
         public void A_brand_page_names_the_brands_business_type()
         {
-            Execute("INSERT INTO CompanyProductBrands (CompanyProductID, CompanyProductBrandDocumentID, BrandName, ProductTypeID, BusinessType, Status, DateCreated, LastModifiedDate) VALUES (@p0, @p0, 'Acme', 1, 4, 1, '2024-01-01', '2024-01-01')");
+            DbTest.Execute("INSERT INTO CompanyProductBrands (CompanyProductID, CompanyProductBrandDocumentID, BrandName, ProductTypeID, BusinessType, Status, DateCreated, LastModifiedDate) VALUES (@p0, @p0, 'Acme', 1, 4, 1, '2024-01-01', '2024-01-01')", key);
             long id;
             using (var db = new ApplicationContext())
                 id = db.CompanyProductBrands.Single(x => x.CompanyProductID == key).CompanyProductBrandID;
@@ -57,7 +50,7 @@ namespace EvneVan.Web.Tests
         [Fact]
         public void The_addrole_form_adds_the_role_to_the_user_and_the_user_edit_form_has_no_date_boxes()
         {
-            Execute("INSERT INTO AspNetUsers (Id, UserName) VALUES (@p0, 'ann'); INSERT INTO AdminUsers (UserId, FirstName, DateCreated) VALUES (@p0, 'Ann', '2024-01-01')");
+            DbTest.Execute("INSERT INTO AspNetUsers (Id, UserName) VALUES (@p0, 'ann'); INSERT INTO AdminUsers (UserId, FirstName, DateCreated) VALUES (@p0, 'Ann', '2024-01-01')", key);
             var action = Regex.Match(Get("/usermanagement/addrole"), "<form action=\"([^\"]+)\"").Groups[1].Value;
             using (var web = new WebClient())
                 web.UploadValues(Server + action, new NameValueCollection { { "UserId", key }, { "RoleName", "Test Role" } });
