@@ -102,4 +102,8 @@ INSERT OR IGNORE INTO ProductCategories (ProductCategoryID, Description, DateCre
 INSERT OR IGNORE INTO EmailTemplates (EmailTemplateID, Name, Subject, Body) VALUES
     (1, 'AccountCreation', 'Activate your company account', '&lt;p&gt;Activate your company account: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;'),
     (2, 'CreateAdminAccount', 'Activate your admin account', '&lt;p&gt;Activate your admin account: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;'),
-    (3, 'ForgottenPassword', 'Reset your password', '&lt;p&gt;Reset your password: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;');
+    (3, 'ForgottenPassword', 'Reset your password', '&lt;p&gt;Reset your password: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;'),
+    (4, 'ProductRegistration', 'Your product is registered', '&lt;p&gt;Your product is registered: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;'),
+    (5, 'ProductExpiration', 'Your product registration expires', '&lt;p&gt;Renew your product registration: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;'),
+    (6, 'ProductSuccess', 'Your product is approved', '&lt;p&gt;Your product is approved: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;'),
+    (7, 'ProductFailure', 'Your product is not approved', '&lt;p&gt;Your product is not approved: &lt;a href="{{ActivationLink}}"&gt;{{ActivationLink}}&lt;/a&gt;&lt;/p&gt;');

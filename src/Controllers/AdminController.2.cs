@@ -69,7 +69,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
 
@@ -119,7 +119,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
 
@@ -169,7 +169,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
 

@@ -33,7 +33,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception) {
 
-                return null;
+                throw;
             }
         }
 
@@ -47,6 +47,8 @@ namespace EvneVan.Web.Controllers
                     string username = User.Identity.GetUserName();
 
                     Company company = await db.Companies.Where(x => x.UserId == userId).FirstOrDefaultAsync();
+                    if (company == null)
+                        return HttpNotFound();
 
                     product.CompanyProductID = Guid.NewGuid().ToString();
                     product.CompanyID = company.CompanyID;
@@ -91,7 +93,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception) {
 
-                return RedirectToAction("Reports");
+                throw;
             }
         }
 
@@ -184,7 +186,7 @@ namespace EvneVan.Web.Controllers
                 return View(companyProductViewModels);
             }
             catch (Exception) {
-                return RedirectToAction("login", "admin");
+                throw;
             }
         }
 
@@ -232,7 +234,7 @@ namespace EvneVan.Web.Controllers
                 return View(companyProductViewModels);
             }
             catch (Exception) {
-                return RedirectToAction("login", "admin");
+                throw;
             }
         }
     }

@@ -23,7 +23,7 @@ namespace EvneVan.Web.Controllers
         public async Task<ActionResult> DueForRenewal()
         {
             // Any exception, whether from the database, the hashing or the alias table, is
-            // swallowed. The user lands on the admin login action instead of seeing an error.
+            // thrown on, so the user sees the error.
             try
             {
                 ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
@@ -32,7 +32,7 @@ namespace EvneVan.Web.Controllers
                 int page = 0, pageSize = 30;
 
                 // This marks the session as being in the reports module. It is set before the
-                // query, so it holds even if the query later fails and the user is redirected.
+                // query, so it holds even if the query later fails.
                 Session["Module"] = "REPORTS";
 
                 string Id = User.Identity.GetUserId();
@@ -61,8 +61,7 @@ namespace EvneVan.Web.Controllers
                     newProduct.Status = item.Status;
                     newProduct.Company = new Company { CompanyName = item.CompanyName };
                     fileresults.Add(newProduct);
-                    // Dictionary.Add throws on a duplicate alias. The catch then turns that into a
-                    // redirect to the login page rather than an error page.
+                    // Dictionary.Add throws on a duplicate alias, and the catch throws it on.
                     ProductIdentityTable.Add(newProduct.CompanyProductIDAlias, newProduct.CompanyProductID);
                 }
 
@@ -79,6 +78,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
             }
 
             return RedirectToAction("login", "admin");
@@ -124,8 +124,7 @@ namespace EvneVan.Web.Controllers
                     newProduct.Company = item.Company;
                     fileresults.Add(newProduct);
                     // Aliases are built from the ID and the time string, so two rows collide only
-                    // if they share an ID within the same second. A collision throws here and
-                    // sends the user to login.
+                    // if they share an ID within the same second. A collision throws here.
                     ProductIdentityTable.Add(newProduct.CompanyProductIDAlias, newProduct.CompanyProductID);
                 }
 
@@ -137,6 +136,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
             }
 
             return RedirectToAction("login", "admin");
@@ -168,6 +168,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
             }
 
             return RedirectToAction("login", "admin");
@@ -199,6 +200,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
             }
 
             return RedirectToAction("login", "admin");

@@ -22,10 +22,11 @@ namespace EvneVan.Web.Controllers
                 if (ModelState.IsValid)
                 {
                     // Only the fields copied below change on the tracked row; any other column
-                    // keeps its stored value. If no row matches, the assignments below throw and
-                    // the catch below swallows it.
+                    // keeps its stored value. If no row matches, the answer is 404.
                     var p = await db.ProductTypes.Where(x => x.ProductTypeID == productType.ProductTypeID).FirstOrDefaultAsync();
                     var e = p;
+                    if (e == null)
+                        return HttpNotFound();
                     e.ModifiedBy = "";
                     e.ModifiedDate = DateTime.Now;
                     e.ProductCategoryID = productType.ProductCategoryID;
@@ -38,9 +39,9 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
             }
-            // The redirect happens the same way whether the save succeeded, the model was invalid,
-            // or an exception was swallowed.
+            // The redirect happens the same way whether the save succeeded or the model was invalid.
             return RedirectToAction("Index", "ProductTypes");
         }
 
@@ -80,8 +81,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                // Any failure while loading the list sends the user to the admin login page.
-                return RedirectToAction("login", "admin");
+                throw;
             }
         }
 
@@ -126,6 +126,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
             }
             return RedirectToAction("emailtemplates", "admin");
         }
@@ -171,7 +172,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                return RedirectToAction("emailtemplates", "admin");
+                throw;
             }
         }
 

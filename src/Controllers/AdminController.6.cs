@@ -50,6 +50,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return RedirectToAction("login", "admin");
         }
@@ -164,9 +165,8 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
-            // On any exception the full view is rendered with an empty model, although the success
-            // path returns a partial view.
             return View(new CompanyProductViewModel());
         }
 

@@ -58,9 +58,8 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception) { }
 
-            // This redirect carries no id (id = "" drops the bad alias), so the action it reaches
-            // returns BadRequest at the null check.
-            return RedirectToAction("pendingproducts", "admin", new { id = "" });
+            // An unknown alias or a lost session goes back to the reports, whose list opens these pages.
+            return RedirectToAction("reports", "admin");
         }
 
         public async Task<ActionResult> paymentconfirmationview(string id)

@@ -48,6 +48,7 @@ namespace EvneVan.Web.Controllers
                 var storedKey = productTable[id];
                 // This looks up by the stored key, never by the alias from the route.
                 CompanyProductView product = await db.CompanyProductViews.Where(x => x.CompanyProductID == storedKey).FirstOrDefaultAsync();
+                if (product == null) { return HttpNotFound(); }
                 // The model leaves CompanyProductIDAlias empty, and brands are listed newest first
                 // by DateCreated.
                 var model = new CompanyProductViewModel
@@ -61,7 +62,6 @@ namespace EvneVan.Web.Controllers
                     ReferenceNumber = product.ReferenceNumber,
                     CompanyProductBrands = await db.CompanyProductBrands.Where(x => x.CompanyProductID == product.CompanyProductID).OrderByDescending(x => x.DateCreated).ToListAsync()
                 };
-                if (product == null) { return HttpNotFound(); }
                 return View(model);
             }
             catch (Exception e) { }
@@ -89,6 +89,7 @@ namespace EvneVan.Web.Controllers
                 // back to the disapproved list.
                 var storedKey = productTable[id];
                 CompanyProductView product = await db.CompanyProductViews.Where(x => x.CompanyProductID == storedKey).FirstOrDefaultAsync();
+                if (product == null) { return HttpNotFound(); }
                 var model = new CompanyProductViewModel
                 {
                     CompanyProductID = product.CompanyProductID,
@@ -100,7 +101,6 @@ namespace EvneVan.Web.Controllers
                     ReferenceNumber = product.ReferenceNumber,
                     CompanyProductBrands = await db.CompanyProductBrands.Where(x => x.CompanyProductID == product.CompanyProductID).OrderByDescending(x => x.DateCreated).ToListAsync()
                 };
-                if (product == null) { return HttpNotFound(); }
                 return View(model);
             }
             catch (Exception e) { }

@@ -143,7 +143,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
 

@@ -55,7 +55,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception x)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
         }
@@ -68,6 +68,8 @@ namespace EvneVan.Web.Controllers
                     return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
                 var product = await db.CompanyProducts.Where(x => x.CompanyProductID == id).FirstOrDefaultAsync();
                 var approvalRequest = await db.CompanyProductApprovalRequests.Where(x => x.CompanyProductID == id).FirstOrDefaultAsync();
+                if (product == null || approvalRequest == null)
+                    return HttpNotFound();
                 var model = new CompanyProductViewModel()
                 {
                     CompanyProductID = product.CompanyProductID,
@@ -90,12 +92,12 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception x)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
         }
 
-        [HttpGet, ActionName("confirm-payment")]
+        [HttpPost, ValidateAntiForgeryToken, ActionName("confirm-payment")]
         public async Task<ActionResult> ConfirmPayment(string id)
         {
             try
@@ -107,6 +109,8 @@ namespace EvneVan.Web.Controllers
                 if (product == null)
                     return new HttpStatusCodeResult(HttpStatusCode.NotFound);
                 var approvalRequest = await db.CompanyProductApprovalRequests.Where(x => x.CompanyProductID == id).FirstOrDefaultAsync();
+                if (approvalRequest == null)
+                    return new HttpStatusCodeResult(HttpStatusCode.NotFound);
                 approvalRequest.ApprovalStatus = 1;
                 approvalRequest.PaymentStatus = 1;
                 approvalRequest.PaymentDate = DateTime.Now;
@@ -169,7 +173,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception x)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
         }
@@ -183,6 +187,8 @@ namespace EvneVan.Web.Controllers
 
                 var product = await db.CompanyProducts.Where(x => x.CompanyProductID == id).FirstOrDefaultAsync();
                 var approvalRequest = await db.CompanyProductApprovalRequests.Where(x => x.CompanyProductID == id).FirstOrDefaultAsync();
+                if (product == null || approvalRequest == null)
+                    return HttpNotFound();
                 var approvedProducts = await db.ManufacturerDetails.Where(x => x.CompanyProductID == id).ToListAsync();
                 var items = await db.Items.Where(x => x.CompanyProductID == id).ToListAsync();
                 var approvalModel = await db.CompanyProductStandardCheckModels.Where(x => x.ApprovalRequestID == approvalRequest.ApprovalRequestID).ToListAsync();
@@ -197,7 +203,7 @@ namespace EvneVan.Web.Controllers
                     CRInvoice = product.CRInvoice,
                     ReferenceNumber = approvalRequest.ReferenceNumber,
                     Remark = approvalRequest.Remark,
-                    ConfirmedPaymentDate = approvalRequest.PaymentDate.Value.ToString("MMM dd, yyyy"),
+                    ConfirmedPaymentDate = approvalRequest.PaymentDate?.ToString("MMM dd, yyyy"),
                     Items = items,
                     ApprovedProducts = approvedProducts,
                     ApprovalModel = approvalModel
@@ -212,7 +218,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception x)
             {
-
+                throw;
             }
             return RedirectToAction("login", "admin");
         }
@@ -241,7 +247,9 @@ namespace EvneVan.Web.Controllers
                 var approvalRequest = await db.CompanyProductApprovalRequests.Where(x => x.CompanyProductID == CompanyProductID).FirstOrDefaultAsync();
                 if (approvalRequest == null)
                     return new HttpStatusCodeResult(HttpStatusCode.NotFound);
-                var doi = DateTime.Parse(DateOfInspection);
+                DateTime doi;
+                if (!DateTime.TryParse(DateOfInspection, out doi))
+                    return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
                 db.CompanyProductInspections.Add(new CompanyProductInspection()
                 {
                     InspectionID = Guid.NewGuid().ToString(),

@@ -1,5 +1,6 @@
 using EvneVan.Web.Models;
 using System;
+using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Web;
@@ -13,8 +14,8 @@ namespace EvneVan.Web.Query
     public class Email
     {
         /// <summary>
-        /// Holds the template from the last lookup. Methods that do no lookup of their own send
-        /// whatever this field holds.
+        /// Holds the template from the last lookup. Each lookup loads an untracked copy, so the
+        /// link written into one mail's body never reaches a later lookup.
         /// </summary>
         private EmailTemplate emailTemplate = new EmailTemplate();
         private ApplicationContext ApplicationContext = new ApplicationContext();
@@ -25,7 +26,7 @@ namespace EvneVan.Web.Query
             {
                 // FirstOrDefault gives null when no row is named "AccountCreation". Reading Body
                 // then throws, and the catch turns that into false.
-                emailTemplate = ApplicationContext.EmailTemplates.Where(x => x.Name == "AccountCreation").FirstOrDefault();
+                emailTemplate = ApplicationContext.EmailTemplates.AsNoTracking().Where(x => x.Name == "AccountCreation").FirstOrDefault();
                 String Body = emailTemplate.Body;
                 Body = Body.Replace("{{ActivationLink}}", ActivationLink);
                 // Writes the substituted body back onto the loaded entity, because SendMail reads
@@ -43,7 +44,7 @@ namespace EvneVan.Web.Query
             try
             {
                 // Same pattern as account creation, using the "CreateAdminAccount" template.
-                emailTemplate = ApplicationContext.EmailTemplates.Where(x => x.Name == "CreateAdminAccount").FirstOrDefault();
+                emailTemplate = ApplicationContext.EmailTemplates.AsNoTracking().Where(x => x.Name == "CreateAdminAccount").FirstOrDefault();
                 String Body = emailTemplate.Body;
                 Body = Body.Replace("{{ActivationLink}}", ActivationLink);
                 emailTemplate.Body = Body;
@@ -58,8 +59,7 @@ namespace EvneVan.Web.Query
         {
             try
             {
-                // No lookup here. The body comes from the template a previous call on this
-                // instance loaded, or from the initial empty template.
+                emailTemplate = ApplicationContext.EmailTemplates.AsNoTracking().Where(x => x.Name == "ProductRegistration").FirstOrDefault();
                 String Body = emailTemplate.Body;
                 Body = Body.Replace("{{ActivationLink}}", ActivationLink);
                 emailTemplate.Body = Body;
@@ -75,7 +75,7 @@ namespace EvneVan.Web.Query
             try
             {
                 // Same pattern, using the "ForgottenPassword" template.
-                emailTemplate = ApplicationContext.EmailTemplates.Where(x => x.Name == "ForgottenPassword").FirstOrDefault();
+                emailTemplate = ApplicationContext.EmailTemplates.AsNoTracking().Where(x => x.Name == "ForgottenPassword").FirstOrDefault();
                 String Body = emailTemplate.Body;
                 Body = Body.Replace("{{ActivationLink}}", ActivationLink);
                 emailTemplate.Body = Body;
@@ -90,8 +90,7 @@ namespace EvneVan.Web.Query
         {
             try
             {
-                // Reuses the template already held in the field, as the product registration mail
-                // does.
+                emailTemplate = ApplicationContext.EmailTemplates.AsNoTracking().Where(x => x.Name == "ProductExpiration").FirstOrDefault();
                 String Body = emailTemplate.Body;
                 Body = Body.Replace("{{ActivationLink}}", ActivationLink);
                 emailTemplate.Body = Body;
@@ -106,7 +105,7 @@ namespace EvneVan.Web.Query
         {
             try
             {
-                // Reuses the template already held in the field.
+                emailTemplate = ApplicationContext.EmailTemplates.AsNoTracking().Where(x => x.Name == "ProductSuccess").FirstOrDefault();
                 string Body = emailTemplate.Body;
                 Body = Body.Replace("{{ActivationLink}}", ActivationLink);
                 emailTemplate.Body = Body;
@@ -121,7 +120,7 @@ namespace EvneVan.Web.Query
         {
             try
             {
-                // Reuses the template already held in the field.
+                emailTemplate = ApplicationContext.EmailTemplates.AsNoTracking().Where(x => x.Name == "ProductFailure").FirstOrDefault();
                 string Body = emailTemplate.Body;
                 Body = Body.Replace("{{ActivationLink}}", ActivationLink);
                 emailTemplate.Body = Body;
@@ -162,7 +161,7 @@ namespace EvneVan.Web.Query
                 // The client requires SSL, so the configured server and port must accept TLS.
                 smtpClient.EnableSsl = true;
 
-                smtpClient.Send(msg);
+                using (msg) using (smtpClient) smtpClient.Send(msg);
                 return true;
             }
             catch (Exception ex)

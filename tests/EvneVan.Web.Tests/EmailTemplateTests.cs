@@ -33,5 +33,12 @@ namespace EvneVan.Web.Tests
                 await admin.EmailTemplateDetails(99), await admin.EditEmailTemplate((long?)99), await admin.DeleteEmailTemplate(99) };
             Assert.Equal(new[] { 400, 400, 400, 404, 404, 404 }, results.Select(r => ((HttpStatusCodeResult)r).StatusCode));
         }
+
+        [Fact]
+        public async Task Creating_a_template_fails_when_the_save_fails()
+        {
+            Execute("CREATE TRIGGER refuse BEFORE INSERT ON EmailTemplates BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            await Assert.ThrowsAnyAsync<System.Exception>(() => Prepare(new AdminController()).CreateEmailTemplate(new EmailTemplate { Name = "Welcome" }));
+        }
     }
 }

@@ -86,6 +86,16 @@ namespace EvneVan.Web.Tests
             DbSetup.EnsureSchema(Path.Combine(Folder, "evnevan.db"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql"));
         }
 
+        /// <summary>
+        /// Sends a mail, then gives the app's settings back: Mono's HtmlDecode in Query.Email switches them to a web app's.
+        /// </summary>
+        protected bool Sent(Func<bool> mail)
+        {
+            var sent = mail();
+            configSystem.SetValue(null, settings);
+            return sent;
+        }
+
         public void Dispose()
         {
             configSystem.SetValue(null, settings);

@@ -72,10 +72,10 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task Scheduling_answers_404_for_a_product_without_request_or_a_bad_date_and_adds_nothing()
+        public async Task Scheduling_answers_404_for_a_product_without_request_400_for_a_bad_date_and_adds_nothing()
         {
             Assert.Equal(404, ((HttpStatusCodeResult)await Prepare(new AdminController()).ScheduleForInspection("none", "insp1", "2024-05-01")).StatusCode);
-            Assert.Equal(404, ((HttpStatusCodeResult)await Prepare(new AdminController()).ScheduleForInspection("cp1", "insp1", "not a date")).StatusCode);
+            Assert.Equal(400, ((HttpStatusCodeResult)await Prepare(new AdminController()).ScheduleForInspection("cp1", "insp1", "not a date")).StatusCode);
             using (var db = new ApplicationContext())
                 Assert.Empty(db.CompanyProductInspections);
         }

@@ -47,10 +47,11 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task Createproduct_by_a_user_without_a_company_saves_nothing_and_goes_to_reports()
+        public async Task Createproduct_answers_404_for_a_user_without_a_company_and_fails_when_the_save_fails()
         {
-            var done = (RedirectToRouteResult)await Prepare(new AdminController(), "nobody").CreateProduct(new CompanyProduct { ProductName = "Cable" });
-            Assert.Equal("Reports", done.RouteValues["action"]);
+            Assert.IsType<HttpNotFoundResult>(await Prepare(new AdminController(), "nobody").CreateProduct(new CompanyProduct { ProductName = "Cable" }));
+            Execute("CREATE TRIGGER refuse BEFORE INSERT ON CompanyProducts BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            await Assert.ThrowsAnyAsync<System.Exception>(() => Prepare(new AdminController(), "u1").CreateProduct(new CompanyProduct { ProductName = "Cable", ProductCategoryID = 1, ProductTypeID = 1 }));
             using (var db = new ApplicationContext())
                 Assert.Empty(db.CompanyProducts);
         }
@@ -121,11 +122,11 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task The_reports_send_to_login_when_they_fail()
+        public async Task The_reports_fail_when_they_cannot_be_built()
         {
             var admin = new AdminController();
             foreach (var report in new[] { admin.Reports(), admin.DueForApproval(), admin.DueForRenewal(), admin.DefaultersList(), admin.GeneratedDemandNotes(), admin.GeneratedEReceipts() })
-                Assert.Equal("login", ((RedirectToRouteResult)await report).RouteValues["action"]);
+                await Assert.ThrowsAnyAsync<System.Exception>(() => report);
         }
     }
 }

@@ -49,5 +49,13 @@ namespace EvneVan.Web.Tests
                 await types.Details(9), await types.Edit((long?)9), await admin.DeleteProductType(9) };
             Assert.Equal(new[] { 400, 400, 400, 404, 404, 404 }, results.Select(r => ((HttpStatusCodeResult)r).StatusCode));
         }
+
+        [Fact]
+        public async Task Editproducttype_answers_404_for_an_unknown_id_and_fails_when_the_save_fails()
+        {
+            Assert.IsType<HttpNotFoundResult>(await Prepare(new AdminController()).EditProductType(new ProductType { ProductTypeID = 9, Description = "Rims" }));
+            Execute("INSERT INTO ProductTypes (ProductCategoryID, ProductTypeCode, Description) VALUES (1, 'T', 'Tyres'); CREATE TRIGGER refuse BEFORE UPDATE ON ProductTypes BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            await Assert.ThrowsAnyAsync<System.Exception>(() => Prepare(new AdminController()).EditProductType(new ProductType { ProductTypeID = 1, ProductCategoryID = 1, Description = "Rims" }));
+        }
     }
 }

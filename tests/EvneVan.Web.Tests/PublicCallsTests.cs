@@ -70,6 +70,27 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
+        public void Each_mail_is_sent_from_its_own_template_with_the_link_of_its_own_call()
+        {
+            var mails = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../run/mail");
+            Func<string, string> mail = link => File.ReadAllText(Directory.GetFiles(mails).Single(f => File.ReadAllText(f).Contains(link)));
+            var email = new Email();
+            string first = Guid.NewGuid().ToString("N"), second = Guid.NewGuid().ToString("N");
+            Assert.True(Sent(() => email.SendCompanyActivationEmail("ada@evnevan.test", first)) && Sent(() => email.SendCompanyActivationEmail("bo@evnevan.test", second)));
+            Assert.Contains("To: bo@evnevan.test", mail(second));
+            Assert.True(Sent(() => new Email().SendProductRegistrationEmail("ada@evnevan.test", first + "r")));
+            Assert.Contains("Subject: Your product is registered", mail(first + "r"));
+            var sends = new Dictionary<string, Func<string, bool>> { { "Your product registration expires", l => email.SendProductExpirationEmail("ada@evnevan.test", l) },
+                { "Your product is approved", l => email.SendProductSucessEmail("ada@evnevan.test", l) }, { "Your product is not approved", l => email.SendProductFaluireEmail("ada@evnevan.test", l) } };
+            foreach (var send in sends)
+            {
+                var link = Guid.NewGuid().ToString("N");
+                Assert.True(Sent(() => send.Value(link)));
+                Assert.Contains("Subject: " + send.Key, mail(link));
+            }
+        }
+
+        [Fact]
         public void Mails_whose_template_is_missing_are_not_sent()
         {
             Execute("DELETE FROM EmailTemplates");

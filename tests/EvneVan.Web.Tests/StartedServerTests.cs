@@ -38,6 +38,17 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
+        public void Payment_is_confirmed_by_a_form_post_with_a_token_and_a_get_changes_nothing()
+        {
+            DbTest.Execute("INSERT INTO CompanyProducts (CompanyProductID, CompanyID, ProductName, ProductCategoryID, ProductTypeID, DateCreated) VALUES (@p0, 1, 'Wire', 1, 1, '2024-01-01'); INSERT INTO CompanyProductApprovalRequests (ApprovalRequestID, CompanyProductID) VALUES (@p0, @p0)", key);
+            var page = Get("/admin/paymentconfirmationdetails/" + key);
+            Assert.Contains("<form action=\"/Admin/confirm-payment/" + key + "\" method=\"post\"><input name=\"__RequestVerificationToken\"", page);
+            Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)Assert.Throws<WebException>(() => Get("/admin/confirm-payment/" + key)).Response).StatusCode);
+            using (var db = new ApplicationContext())
+                Assert.Equal(0, db.CompanyProductApprovalRequests.Find(key).PaymentStatus);
+        }
+
+        [Fact]
         public void A_brand_page_names_the_brands_business_type()
         {
             DbTest.Execute("INSERT INTO CompanyProductBrands (CompanyProductID, CompanyProductBrandDocumentID, BrandName, ProductTypeID, BusinessType, Status, DateCreated, LastModifiedDate) VALUES (@p0, @p0, 'Acme', 1, 4, 1, '2024-01-01', '2024-01-01')", key);

@@ -40,8 +40,7 @@ namespace EvneVan.Web.Models.Helper
             }
             AuditTable table = new AuditTable();
             table.AuditActionTypeENUM = (int)Action;
-            // Names this helper class, not the audited entity type.
-            table.DataModel = GetType().Name;
+            table.DataModel = (NewObject ?? OldObject)?.GetType().Name;
             // Local time, not UTC.
             table.DateTimeStamp = DateTime.Now;
             table.KeyFieldID = KeyFieldID.ToString();
