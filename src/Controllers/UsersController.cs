@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.Entity;
 using System.Linq;
@@ -64,7 +65,7 @@ namespace EvneVan.Web.Controllers
             try
             {
                 PasswordHasher hasher = new PasswordHasher();
-                string password = "demo@Demo";
+                string password = ConfigurationManager.AppSettings["DefaultUserPassword"];
 
                 if (ModelState.IsValid)
                 {
@@ -120,6 +121,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
                 return RedirectToAction("Index");
             }
         }
@@ -183,6 +185,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
                 return RedirectToAction("index");
             }
         }
@@ -194,6 +197,7 @@ namespace EvneVan.Web.Controllers
         public async Task<ActionResult> DeleteConfirmed(long id)
         {
             AdminUser user = await db.AdminUsers.FindAsync(id);
+            if (user == null) return HttpNotFound();
             db.AdminUsers.Remove(user);
             await db.SaveChangesAsync();
             return RedirectToAction("Index");

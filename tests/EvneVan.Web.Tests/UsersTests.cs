@@ -37,12 +37,12 @@ namespace EvneVan.Web.Tests
             var invalid = Prepare(new UsersController());
             invalid.ModelState.AddModelError("Email", "required");
             Assert.IsType<RedirectToRouteResult>(await invalid.Create(new AdminUserView { Email = "a@x.test", RoleId = "2" }));
-            Assert.IsType<RedirectToRouteResult>(await Prepare(new UsersController()).Create(new AdminUserView { Email = "b@x.test" }));
+            await Assert.ThrowsAnyAsync<System.Exception>(() => Prepare(new UsersController()).Create(new AdminUserView { Email = "b@x.test" }));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM AspNetUsers"));
         }
 
         [Fact]
-        public async Task Edit_saves_the_posted_user_keeping_its_creation_date_or_shows_it_again_when_invalid()
+        public async Task Edit_saves_the_posted_user_keeping_its_creation_date_shows_it_again_when_invalid_and_fails_for_an_unknown_one()
         {
             Execute("INSERT INTO AdminUsers (Id, UserId, FirstName, DateCreated) VALUES (1, 'u1', 'Ada', '2024-01-01 00:00:00')");
             var user = new AdminUser { Id = 1, UserId = "u1", FirstName = "Eve", LastName = "Obi" };
@@ -52,6 +52,7 @@ namespace EvneVan.Web.Tests
             var invalid = Prepare(new UsersController());
             invalid.ModelState.AddModelError("Id", "bad");
             Assert.Same(user, Assert.IsType<ViewResult>(await invalid.Edit(user)).Model);
+            await Assert.ThrowsAnyAsync<System.Exception>(() => Prepare(new UsersController()).Edit(new AdminUser { Id = 9, FirstName = "Gone" }));
         }
 
         [Fact]
