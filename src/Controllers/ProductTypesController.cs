@@ -97,6 +97,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
                 return RedirectToAction("Index");
             }
         }
@@ -146,6 +147,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
+                throw;
                 return RedirectToAction("index");
             }
 
@@ -157,6 +159,7 @@ namespace EvneVan.Web.Controllers
         public async Task<ActionResult> DeleteConfirmed(long id)
         {
             ProductType productType = await db.ProductTypes.FindAsync(id);
+            if (productType == null) return HttpNotFound();
             db.ProductTypes.Remove(productType);
             await db.SaveChangesAsync();
             return RedirectToAction("Index");

@@ -41,6 +41,13 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
+        public async Task A_create_or_edit_whose_save_fails_is_an_error()
+        {
+            await Assert.ThrowsAnyAsync<System.Exception>(() => Prepare(new ProductTypesController()).Create(new ProductType { ProductCategoryID = 1, Description = "No code" }));
+            await Assert.ThrowsAnyAsync<System.Exception>(() => Prepare(new ProductTypesController()).Edit(new ProductType { ProductTypeID = 9, ProductCategoryID = 1, ProductTypeCode = "T", Description = "Gone" }));
+        }
+
+        [Fact]
         public async Task A_missing_id_is_400_and_an_unknown_id_404()
         {
             var types = Prepare(new ProductTypesController());
