@@ -153,5 +153,14 @@ namespace EvneVan.Web.Controllers
                 _userManager = value;
             }
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                context.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }
