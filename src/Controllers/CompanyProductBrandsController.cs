@@ -82,7 +82,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                
+                throw;
             }
 
             return View(new CompanyProductBrandViewModel());
@@ -144,7 +144,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                
+                throw;
             }
 
             return View(new CompanyProductBrandViewModel());
@@ -206,7 +206,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                
+                throw;
             }
 
             return View(new CompanyProductBrandViewModel());
@@ -270,7 +270,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             return View(new CompanyProductBrandViewModel());
@@ -306,6 +306,7 @@ namespace EvneVan.Web.Controllers
                 document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
                 documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
                 var inspectionView = await db.CompanyProductInspectionViews.FirstOrDefaultAsync(x => x.CompanyProductID == companyProductBrand.CompanyProductID);
+                if (inspectionView?.DateOfInspection == null) return HttpNotFound();
                 ViewBag.BusinessType = businessTypeList.ToList();
 
                 return View(new CompanyProductBrandInspectedViewModel
@@ -338,7 +339,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             return View(new CompanyProductBrandViewModel());
@@ -374,6 +375,7 @@ namespace EvneVan.Web.Controllers
                 document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
                 documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
                 var inspectionView = await db.CompanyProductInspectionViews.FirstOrDefaultAsync(x => x.CompanyProductID == companyProductBrand.CompanyProductID);
+                if (inspectionView?.DateOfInspection == null) return HttpNotFound();
                 ViewBag.BusinessType = businessTypeList.ToList();
 
                 return View(new CompanyProductBrandInspectedViewModel
@@ -406,7 +408,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             return View(new CompanyProductBrandViewModel());
@@ -470,7 +472,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                
+                throw;
             }
 
             return View(new CompanyProductBrandViewModel());
@@ -542,6 +544,7 @@ namespace EvneVan.Web.Controllers
         }
 
         [HttpPost]
+        [Authorize]
         [ValidateAntiForgeryToken]
         public async Task<ActionResult> SaveChanges(CompanyProductBrand companyProductBrand)
         {
@@ -557,6 +560,7 @@ namespace EvneVan.Web.Controllers
 
 
                 var _companyProductBrand = await db.CompanyProductBrands.Where(x => x.CompanyProductBrandID == companyProductBrand.CompanyProductBrandID).FirstOrDefaultAsync();
+                if (_companyProductBrand == null) return HttpNotFound();
 
                 _companyProductBrand.BrandName = companyProductBrand.BrandName;
                 _companyProductBrand.BusinessType = companyProductBrand.BusinessType;
@@ -576,7 +580,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                
+                throw;
             }
 
             return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrand.CompanyProductID);
@@ -652,6 +656,7 @@ namespace EvneVan.Web.Controllers
         }
 
         [HttpPost]
+        [Authorize]
         [ValidateAntiForgeryToken]
         public async Task<ActionResult> Edit(CompanyProductBrandView companyProductBrandView, HttpPostedFileBase[] _files)
         {
@@ -662,6 +667,7 @@ namespace EvneVan.Web.Controllers
                     return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrandView.CompanyProductID);
                 }
                 var companyProductBrand = await db.CompanyProductBrands.FindAsync(companyProductBrandView.CompanyProductBrandID);
+                if (companyProductBrand == null) return HttpNotFound();
                 db.Entry(companyProductBrand).CurrentValues.SetValues(companyProductBrandView);
                 companyProductBrand.LastModifiedBy = "";
                 companyProductBrand.LastModifiedDate = DateTime.Now;
@@ -669,7 +675,7 @@ namespace EvneVan.Web.Controllers
             }
             catch (Exception)
             {
-                
+                throw;
             }
 
 
@@ -698,6 +704,7 @@ namespace EvneVan.Web.Controllers
         public async Task<ActionResult> DeleteConfirmed(long id)
         {
             CompanyProductBrand companyProductBrand = await db.CompanyProductBrands.FindAsync(id);
+            if (companyProductBrand == null) return HttpNotFound();
             db.CompanyProductBrands.Remove(companyProductBrand);
             await db.SaveChangesAsync();
             return RedirectToAction("Index");

@@ -100,11 +100,12 @@ namespace EvneVan.Web.Tests
             Assert.Equal("Unsaved Product Brand", Stored().BrandName);
 
             var fresh = Prepare(new CompanyProductBrandsController());
-            Assert.EndsWith(Page, Url(await fresh.SaveChanges(new CompanyProductBrand { CompanyProductBrandID = 99, CompanyProductID = "P1" })));
-            Assert.EndsWith(Page, Url(await fresh.Edit(new CompanyProductBrandView { CompanyProductBrandID = 99, CompanyProductID = "P1" }, null)));
+            Assert.IsType<HttpNotFoundResult>(await fresh.SaveChanges(new CompanyProductBrand { CompanyProductBrandID = 99, CompanyProductID = "P1" }));
+            Assert.IsType<HttpNotFoundResult>(await fresh.Edit(new CompanyProductBrandView { CompanyProductBrandID = 99, CompanyProductID = "P1" }, null));
             Assert.Equal(400, Code(await fresh.PendingDetails(null)));
             Assert.IsType<HttpNotFoundResult>(await fresh.PaymentConfirmationDetails(99));
-            Assert.Null(Model<CompanyProductBrandViewModel>(await fresh.InspectionDetails(id)).CompanyProductID);
+            Assert.IsType<HttpNotFoundResult>(await fresh.InspectionDetails(id));
+            Assert.IsType<HttpNotFoundResult>(await fresh.ScheduledInspectionDetails(id));
         }
 
         [Fact]
