@@ -50,7 +50,7 @@ namespace EvneVan.Web.Controllers
                         db.Entry(doc).State = System.Data.Entity.EntityState.Detached;
 
                         string name = Path.GetFileName(file.FileName);
-                        string ext = name.Substring(name.LastIndexOf("."));
+                        string ext = Path.GetExtension(name);
                         string type = file.ContentType.Substring(0, file.ContentType.IndexOf('/')).ToUpper();
 
                         String fileName = doc.DocumentID + ext;
@@ -95,6 +95,7 @@ namespace EvneVan.Web.Controllers
         }
 
         [HttpPost]
+        [Authorize]
         public async Task<ActionResult> UpdateChanges(string DocumentID, string OwnerID, string Description)
         {
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -115,6 +116,15 @@ namespace EvneVan.Web.Controllers
             {
                 return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest);
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

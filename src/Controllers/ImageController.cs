@@ -30,7 +30,7 @@ namespace EvneVan.Web.Controllers
             var spcode = Request["usr"];
 
             var filename = Path.GetFileName(file.FileName);
-            var ext = filename.Substring((filename.LastIndexOf(".")));
+            var ext = Path.GetExtension(filename);
 
             var nam = spcode + ".jpg";
 
@@ -67,8 +67,8 @@ namespace EvneVan.Web.Controllers
 
         public FilePathResult RequiredDocument(string id)
         {
-            var path = Server.MapPath("~/DataDirectory/User/Banner/" + id + ".jpg");
-            bool isExists = IsInsideFolder(Server.MapPath("~/DataDirectory/User/Banner"), path) && System.IO.File.Exists(path);
+            var path = Server.MapPath("~/Uploads/Document/" + id + ".jpg");
+            bool isExists = IsInsideFolder(Server.MapPath("~/Uploads/Document"), path) && System.IO.File.Exists(path);
 
             return isExists ? File(path, "image/jpg") : null;
         }
@@ -80,9 +80,9 @@ namespace EvneVan.Web.Controllers
             var spcode = Request["usr"];
 
             var filename = Path.GetFileName(file.FileName);
-            var ext = filename.Substring((filename.LastIndexOf(".")));
+            var ext = Path.GetExtension(filename);
 
-            var nam = ext == "pdf" ? "" : spcode + ".jpg";
+            var nam = ext == ".pdf" ? "" : spcode + ".jpg";
 
             var pat = "";
 
@@ -103,6 +103,7 @@ namespace EvneVan.Web.Controllers
 
                 image.Dispose();
 
+                using (newImage)
                 using (MemoryStream m = new MemoryStream())
                 {
                     using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.ReadWrite))

@@ -25,7 +25,8 @@ namespace EvneVan.Web.Tests
                 using (var b = new Bitmap(500, 300)) using (var ms = new MemoryStream()) { b.Save(ms, ImageFormat.Png); data = ms.ToArray().Take(length).ToArray(); }
             }
             public override int ContentLength { get { return data.Length; } }
-            public override string FileName { get { return "photo.png"; } }
+            public string Name = "photo.png";
+            public override string FileName { get { return Name; } }
             public override string ContentType { get { return "image/png"; } }
             public override void SaveAs(string path) { File.WriteAllBytes(path, data); }
         }
@@ -133,6 +134,7 @@ namespace EvneVan.Web.Tests
             await Prepare(new DocumentController()).UpdateChanges(id, "O", "Front");
             var brand = Model<CompanyProductBrandViewModel>(await Prepare(new CompanyProductBrandsController()).Details(1));
             Assert.Equal("Front", brand.Documents.Single(x => x.DocumentID == id).Description);
+            Assert.IsType<JsonResult>(await Post(new DocumentController(), new FakeFile(int.MaxValue) { Name = "photo" }).Upload(new Document(), null));
         }
 
         [Fact]
@@ -153,6 +155,10 @@ namespace EvneVan.Web.Tests
             var images = Post(new ImageController(), Photo, "u1");
             Assert.Equal("u1", Nama(images.RequiredDocument()));
             Assert.Equal(new Size(250, 150), SizeOf("Uploads/Document/u1.jpg"));
+            Assert.True(File.Exists(images.RequiredDocument("u1").FileName));
+            var pdf = Post(new ImageController(), new FakeFile(int.MaxValue) { Name = "scan.pdf" }, "u2");
+            Record.Exception(() => pdf.RequiredDocument());
+            Assert.Null(pdf.RequiredDocument("u2"));
             Assert.Equal(true, Nama(images.RemoveRequiredDocument()));
             Assert.Equal(false, Nama(images.RemoveRequiredDocument()));
         }
