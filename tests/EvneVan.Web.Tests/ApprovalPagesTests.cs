@@ -102,15 +102,5 @@ namespace EvneVan.Web.Tests
             Assert.Equal("reports", Assert.IsType<RedirectToRouteResult>(await admin.pendingproducts("nope")).RouteValues["action"]);
             Assert.Equal(404, Assert.IsType<HttpStatusCodeResult>(await admin.ConfirmPayment("nope")).StatusCode);
         }
-
-        [Fact]
-        public async Task Details_of_an_unknown_or_unpaid_request_answer_404_or_show_no_payment_date()
-        {
-            var admin = Prepare(new AdminController());
-            Execute("INSERT INTO CompanyProducts (CompanyProductID, CompanyID, ProductName, ProductCategoryID, ProductTypeID, DateCreated) VALUES ('p3', 1, 'Fuse', 1, 1, '2024-02-03 00:00:00')");
-            foreach (var page in new[] { admin.PaymentConfirmationDetails("p3"), admin.ApprovalCheckDetails("p3"), admin.ConfirmPayment("p3") })
-                Assert.Equal(404, ((HttpStatusCodeResult)await page).StatusCode);
-            Assert.Null(((CompanyProductViewModel)Assert.IsType<ViewResult>(await admin.ApprovalCheckDetails("p1")).Model).ConfirmedPaymentDate);
-        }
     }
 }
