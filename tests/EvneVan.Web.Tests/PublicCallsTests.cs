@@ -17,6 +17,8 @@ namespace EvneVan.Web.Tests
     {
         static readonly DemandNote Note = new DemandNote { RefCode = "REF-7", Items = new List<Item> {
             new Item { ItemDescription = "Registration", Amount = "1500.00" }, new Item { ItemDescription = "Service", Amount = "250.50" } } };
+        // where the SMTP stand-in that test.sh starts keeps each mail
+        static readonly string Mails = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../run/mail");
 
         [Fact]
         public void A_registered_company_moves_from_CompanyTemps_to_Companies()
@@ -65,15 +67,13 @@ namespace EvneVan.Web.Tests
             var link = "http://127.0.0.1:8080/admin/activate?token=" + Guid.NewGuid().ToString("N");
             Assert.True(new Email().SendCompanyActivationEmail("ada@evnevan.test", link));
 
-            var mails = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../run/mail");
-            Assert.Single(Directory.GetFiles(mails), f => File.ReadAllText(f).Contains(link));
+            Assert.Single(Directory.GetFiles(Mails), f => File.ReadAllText(f).Contains(link));
         }
 
         [Fact]
         public void Each_mail_is_sent_from_its_own_template_with_the_link_of_its_own_call()
         {
-            var mails = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../run/mail");
-            Func<string, string> mail = link => File.ReadAllText(Directory.GetFiles(mails).Single(f => File.ReadAllText(f).Contains(link)));
+            Func<string, string> mail = link => File.ReadAllText(Directory.GetFiles(Mails).Single(f => File.ReadAllText(f).Contains(link)));
             var email = new Email();
             string first = Guid.NewGuid().ToString("N"), second = Guid.NewGuid().ToString("N");
             Assert.True(Sent(() => email.SendCompanyActivationEmail("ada@evnevan.test", first)) && Sent(() => email.SendCompanyActivationEmail("bo@evnevan.test", second)));
