@@ -24,7 +24,6 @@ namespace EvneVan.Web.Controllers
     public partial class AdminController : Controller
     {
         private ApplicationContext db = new ApplicationContext();
-        private ApplicationContext context => db;
         public ActionResult SelectReasonForApproval(string id)
         {
             CompanyProductInspection model = new CompanyProductInspection();

@@ -132,7 +132,7 @@ namespace EvneVan.Web.Controllers
                 var _username = User.Identity.GetUserName();
                 // The company is found from the signed-in user's Identity id, so the page only
                 // ever shows the caller's own company.
-                var _Company = context.Companies.Where(x => x.UserId == _User).FirstOrDefault();
+                var _Company = db.Companies.Where(x => x.UserId == _User).FirstOrDefault();
 
                 // Both an anonymous caller and a user with no company record fall through to the
                 // login redirect.

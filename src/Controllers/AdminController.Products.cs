@@ -196,7 +196,7 @@ namespace EvneVan.Web.Controllers
                 Session["Module"] = "REPORTS";
 
                 string userId = User.Identity.GetUserId();
-                var companyFromDb = context.Companies.Where(x => x.UserId == userId).FirstOrDefault();
+                var companyFromDb = db.Companies.Where(x => x.UserId == userId).FirstOrDefault();
 
                 var companyProducts = await db.CompanyProducts.Where(x => x.Status==STATUS.DUE_FOR_VERIFICATION).Include(p => p.Company).OrderByDescending(x => x.DateCreated).ToListAsync();
 
