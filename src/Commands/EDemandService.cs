@@ -14,9 +14,7 @@ namespace EvneVan.Web.Commands
             Response output = new Response();
             try
             {
-                Response result = new Response();
-                string link = ConfigurationManager.AppSettings[""];
-                string url = link;
+                string url = ConfigurationManager.AppSettings[""];
                 string encodes = Convert.ToBase64String(Encoding.ASCII.GetBytes("AuthrozationKey"));
                 if (url != "" && encodes != "")
                 {

@@ -71,9 +71,7 @@ namespace EvneVan.Web.Controllers
 
                 // The route id is an alias: it is mapped back to the numeric company key through a
                 // per-session table, so the real key never appears in the URL.
-                object obj = Session["CompanyIdentityTable"];
-
-                Dictionary<string, long> dict = obj as Dictionary<string, long>;
+                Dictionary<string, long> dict = Session["CompanyIdentityTable"] as Dictionary<string, long>;
 
                 // Throws KeyNotFoundException when the alias is absent from the session table, and
                 // NullReferenceException when the table was never stored in the session (the

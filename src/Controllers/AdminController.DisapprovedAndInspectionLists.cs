@@ -36,13 +36,11 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                string userId = User.Identity.GetUserId();
                 var applications = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == 2).OrderByDescending(x => x.ApprovalDate).ToListAsync();
-                var products_list = applications;
                 List<CompanyProductViewModel> products = new List<CompanyProductViewModel>();
                 var identityTable = new Dictionary<string, string>();
                 int identifier = 0;
-                foreach (var product in products_list)
+                foreach (var product in applications)
                 {
                     var pnv = new CompanyProductViewModel
                     {
@@ -78,15 +76,11 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                string userId = User.Identity.GetUserId();
-                int pageNumber = 0;
-                int pageSize = 30;
                 var applications = await db.CompanyProductInspectionViews.OrderByDescending(x => x.DateCreated).ToListAsync();
-                var products_list = applications;
                 List<CompanyProductInspectionViewModel> products = new List<CompanyProductInspectionViewModel>();
                 var identityTable = new Dictionary<string, string>();
                 int identifier = 0;
-                foreach (var product in products_list)
+                foreach (var product in applications)
                 {
                     var pnv = new CompanyProductInspectionViewModel
                     {
@@ -128,15 +122,11 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                string userId = User.Identity.GetUserId();
-                int pageNumber = 0;
-                int pageSize = 30;
                 var applications = await db.CompanyProductInspectionViews.OrderByDescending(x => x.DateCreated).ToListAsync();
-                var products_list = applications;
                 List<CompanyProductInspectionViewModel> products = new List<CompanyProductInspectionViewModel>();
                 var identityTable = new Dictionary<string, string>();
                 int identifier = 0;
-                foreach (var product in products_list)
+                foreach (var product in applications)
                 {
                     var pnv = new CompanyProductInspectionViewModel
                     {

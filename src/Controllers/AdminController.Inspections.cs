@@ -33,8 +33,7 @@ namespace EvneVan.Web.Controllers
 
                
 
-                var idMapping = Session["ProductIdentityTable"];
-                var idMappingTable = idMapping as System.Collections.Generic.Dictionary<string, string>;
+                var idMappingTable = Session["ProductIdentityTable"] as System.Collections.Generic.Dictionary<string, string>;
 
                 // The route id is an alias looked up in the session's ProductIdentityTable; the
                 // stored product key is never taken from the URL. If the session lacks the table,
@@ -87,8 +86,7 @@ namespace EvneVan.Web.Controllers
                 }
                    
 
-                var idMapping = Session["ProductIdentityTable"];
-                var idMappingTable = idMapping as System.Collections.Generic.Dictionary<string, string>;
+                var idMappingTable = Session["ProductIdentityTable"] as System.Collections.Generic.Dictionary<string, string>;
 
                 var storedKey = idMappingTable[id];
 
@@ -129,7 +127,6 @@ namespace EvneVan.Web.Controllers
                 ViewBag.Action = this.HttpContext.Request.RequestContext.RouteData.Values["action"];
                 ViewBag.Id = this.HttpContext.Request.RequestContext.RouteData.Values["id"];
                 var _User = User.Identity.GetUserId();
-                var _username = User.Identity.GetUserName();
                 // The company is found from the signed-in user's Identity id, so the page only
                 // ever shows the caller's own company.
                 var _Company = db.Companies.Where(x => x.UserId == _User).FirstOrDefault();

@@ -44,7 +44,6 @@ namespace EvneVan.Web.Controllers
             try {
                 if (ModelState.IsValid) {
                     string userId = User.Identity.GetUserId();
-                    string username = User.Identity.GetUserName();
 
                     Company company = await db.Companies.Where(x => x.UserId == userId).FirstOrDefaultAsync();
                     if (company == null)
@@ -56,7 +55,7 @@ namespace EvneVan.Web.Controllers
                     product.DateCreated = DateTime.Now;
 
                     db.CompanyProducts.Add(product);
-                    int isSaved = db.SaveChanges();
+                    db.SaveChanges();
 
                     Session["ISCREATEPRODUCTBRAND"] = true;
 
@@ -194,9 +193,6 @@ namespace EvneVan.Web.Controllers
         {
             try {
                 Session["Module"] = "REPORTS";
-
-                string userId = User.Identity.GetUserId();
-                var companyFromDb = db.Companies.Where(x => x.UserId == userId).FirstOrDefault();
 
                 var companyProducts = await db.CompanyProducts.Where(x => x.Status==STATUS.DUE_FOR_VERIFICATION).Include(p => p.Company).OrderByDescending(x => x.DateCreated).ToListAsync();
 

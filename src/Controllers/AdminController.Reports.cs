@@ -34,8 +34,6 @@ namespace EvneVan.Web.Controllers
                 // This marks the session as being in the reports module. It is set before the
                 // query, so it holds even if the query later fails.
                 Session["Module"] = "REPORTS";
-
-                string Id = User.Identity.GetUserId();
                 // Skip takes a row count, not a page number. With page = 0 nothing is skipped, and
                 // at most the 30 newest rows by DateCreated are returned.
                 List<CompanyProductView> results = await db.CompanyProductViews.Where(x=>x.DateOfNextRenewal <= DateTime.Now).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
@@ -50,7 +48,6 @@ namespace EvneVan.Web.Controllers
                     // Only this request's table below can resolve it.
                     newProduct.CompanyProductIDAlias = new MD5Helper().GetHashedString(item.CompanyProductID.ToString() + DateTime.Now.ToLongTimeString());
                     newProduct.CreatedBy = item.CreatedBy;
-                    DateTime? DateCreated = item.DateCreated;
                     newProduct.DateCreated = item.DateCreated.ToString("MMM dd, yyyy");
                     newProduct.IsDemandNoteGenerated = item.IsDemandNoteGenerated;
                     newProduct.LastModifiedBy = item.LastModifiedBy;
@@ -99,8 +96,6 @@ namespace EvneVan.Web.Controllers
                 int page = 0, pageSize = 30;
 
                 Session["Module"] = "REPORTS";
-
-                string Id = User.Identity.GetUserId();
                 // Only rows with Status 0 are listed. Include loads Company in the same query, so
                 // the view can read company fields without further lookups.
                 List<CompanyProduct> results = await db.CompanyProducts.Where(x=>x.Status == 0).Include(p => p.Company).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
@@ -112,7 +107,6 @@ namespace EvneVan.Web.Controllers
                     CompanyProductViewModel newProduct = new CompanyProductViewModel { CompanyProductID = item.CompanyProductID };
                     newProduct.CompanyProductIDAlias = new MD5Helper().GetHashedString(item.CompanyProductID.ToString() + DateTime.Now.ToLongTimeString());
                     newProduct.CreatedBy = item.CreatedBy;
-                    DateTime? DateCreated = item.DateCreated;
                     newProduct.DateCreated = item.DateCreated.ToString("MMM dd, yyyy");
                     newProduct.IsDemandNoteGenerated = item.IsDemandNoteGenerated;
                     newProduct.LastModifiedBy = item.LastModifiedBy;
@@ -157,8 +151,6 @@ namespace EvneVan.Web.Controllers
                 int page = 0, pageSize = 30;
 
                 Session["Module"] = "REPORTS";
-
-                string Id = User.Identity.GetUserId();
                 // This returns the view rows as stored, with no alias table. Unlike the product
                 // lists, this leaves the session's ProductIdentityTable untouched.
                 List<CompanyProductDemandNoteView> results = await db.CompanyProductDemandNoteViews.OrderByDescending(x=>x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
@@ -189,8 +181,6 @@ namespace EvneVan.Web.Controllers
                 int page = 0, pageSize = 30;
 
                 Session["Module"] = "REPORTS";
-
-                string Id = User.Identity.GetUserId();
                 // This returns at most 30 receipts, newest first. Like the demand notes report, it
                 // leaves the session's alias table untouched.
                 List<CompanyProductEReceiptView> results = await db.CompanyProductEReceiptViews.OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();

@@ -23,17 +23,16 @@ namespace EvneVan.Web.Controllers
                 {
                     // Only the fields copied below change on the tracked row; any other column
                     // keeps its stored value. If no row matches, the answer is 404.
-                    var p = await db.ProductTypes.Where(x => x.ProductTypeID == productType.ProductTypeID).FirstOrDefaultAsync();
-                    var e = p;
-                    if (e == null)
+                    var existing = await db.ProductTypes.Where(x => x.ProductTypeID == productType.ProductTypeID).FirstOrDefaultAsync();
+                    if (existing == null)
                         return HttpNotFound();
-                    e.ModifiedBy = "";
-                    e.ModifiedDate = DateTime.Now;
-                    e.ProductCategoryID = productType.ProductCategoryID;
-                    e.Description = productType.Description;
-                    e.ExpectedRegistrationInterval = productType.ExpectedRegistrationInterval;
-                    e.ServiceCharge = productType.ServiceCharge;
-                    e.Status = productType.Status;
+                    existing.ModifiedBy = "";
+                    existing.ModifiedDate = DateTime.Now;
+                    existing.ProductCategoryID = productType.ProductCategoryID;
+                    existing.Description = productType.Description;
+                    existing.ExpectedRegistrationInterval = productType.ExpectedRegistrationInterval;
+                    existing.ServiceCharge = productType.ServiceCharge;
+                    existing.Status = productType.Status;
                     await db.SaveChangesAsync();
                 }
             }
@@ -54,13 +53,12 @@ namespace EvneVan.Web.Controllers
             }
             // FindAsync returns an already tracked entity from the context without a query when
             // one is loaded.
-            var p = await db.ProductTypes.FindAsync(id);
-            var e = p;
-            if (e == null)
+            var productType = await db.ProductTypes.FindAsync(id);
+            if (productType == null)
             {
                 return HttpNotFound();
             }
-            return View(e);
+            return View(productType);
         }
 
         public async Task<ActionResult> EmailTemplates()
@@ -69,15 +67,14 @@ namespace EvneVan.Web.Controllers
             {
                 // Records the active admin area in session for the shared layout.
                 Session["Module"] = "SETTINGS";
-                ViewBag.Controller = (HttpContext.Request.RequestContext.RouteData.Values["controller"]);
-                ViewBag.Action = (HttpContext.Request.RequestContext.RouteData.Values["action"]);
-                ViewBag.Id = (HttpContext.Request.RequestContext.RouteData.Values["id"]);
-                int skip = (0);
-                int take = (30);
+                ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
+                ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
+                ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
+                int skip = 0;
+                int take = 30;
                 // Only the first page is loaded: skip 0, take 30, highest EmailTemplateID first.
-                var p = await db.EmailTemplates.OrderByDescending(x => x.EmailTemplateID).ThenByDescending(x => x.EmailTemplateID).Skip(skip).Take(take).ToListAsync();
-                var e = p;
-                return View(e);
+                var templates = await db.EmailTemplates.OrderByDescending(x => x.EmailTemplateID).ThenByDescending(x => x.EmailTemplateID).Skip(skip).Take(take).ToListAsync();
+                return View(templates);
             }
             catch (Exception)
             {
@@ -91,13 +88,12 @@ namespace EvneVan.Web.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            var p = await db.EmailTemplates.FindAsync(id);
-            var e = p;
-            if (e == null)
+            var template = await db.EmailTemplates.FindAsync(id);
+            if (template == null)
             {
                 return HttpNotFound();
             }
-            return View(e);
+            return View(template);
         }
 
         public ActionResult CreateEmailTemplate()
@@ -116,7 +112,7 @@ namespace EvneVan.Web.Controllers
                 var enumValuesEnum = (from EmailTemplateModuleEnum e in Enum.GetValues(typeof(EmailTemplateModuleEnum))
                                       select e).ToList();
                 var enumList = (from e in enumValuesEnum
-                                select new { ID = (int)e, Title = e.GetDescription().ToString() });
+                                select new { ID = (int)e, Title = e.GetDescription() });
                 if (ModelState.IsValid)
                 {
                     db.EmailTemplates.Add(emailTemplate);
@@ -138,13 +134,12 @@ namespace EvneVan.Web.Controllers
             var enumValuesEnum = (from EmailTemplateModuleEnum e in Enum.GetValues(typeof(EmailTemplateModuleEnum))
                                   select e).ToList();
             var enumList = (from e in enumValuesEnum
-                            select new { ID = (int)e, Title = e.GetDescription().ToString() });
+                            select new { ID = (int)e, Title = e.GetDescription() });
             if (id == null)
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            var p = await db.EmailTemplates.Where(x => x.EmailTemplateID == id).FirstOrDefaultAsync();
-            var template = p;
+            var template = await db.EmailTemplates.Where(x => x.EmailTemplateID == id).FirstOrDefaultAsync();
             if (template == null)
             {
                 return HttpNotFound();
@@ -182,13 +177,12 @@ namespace EvneVan.Web.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            var p = await db.EmailTemplates.FindAsync(id);
-            var e = p;
-            if (e == null)
+            var template = await db.EmailTemplates.FindAsync(id);
+            if (template == null)
             {
                 return HttpNotFound();
             }
-            return View(e);
+            return View(template);
         }
 
         protected override void Dispose(bool disposing)

@@ -22,7 +22,6 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                var adminUserId = User.Identity.GetUserId();
                 var getPaymentConfirmation = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == 1).OrderBy(x => x.PaymentStatus).ThenBy(x => x.PaymentStatus).ThenByDescending(x => x.PaymentDate).ToListAsync();
                 var model = new List<CompanyProductViewModel>();
 
@@ -140,7 +139,6 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                var adminUserId = User.Identity.GetUserId();
                 var checkList = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == 1 && x.PaymentStatus == 1).OrderByDescending(x => x.ApprovalDate).ToListAsync();
                 var model = new List<CompanyProductViewModel>();
 

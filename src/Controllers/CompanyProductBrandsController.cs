@@ -495,9 +495,8 @@ namespace EvneVan.Web.Controllers
 
                 ViewBag.BusinessType = new SelectList(businessTypeList, "ID", "Title");
 
-                var sessionTable = Session["ProductIdentityTable"];
-                var sessionProductIndentyTable = sessionTable as Dictionary<string, string>;
-                var storedKey = sessionProductIndentyTable[id];
+                var productIdentityTable = Session["ProductIdentityTable"] as Dictionary<string, string>;
+                var storedKey = productIdentityTable[id];
                 
                 var companyProductBrandView = new CompanyProductBrandViewModel();
                 companyProductBrandView.CompanyProductID = storedKey;

@@ -27,8 +27,7 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> GetProductTypesByCategoryID(long? id)
         {
-            var abatoirproducts = (db.ProductTypes.Where(x => x.ProductCategoryID == id));
-            List<ProductType> result = await abatoirproducts.ToListAsync();
+            List<ProductType> result = await db.ProductTypes.Where(x => x.ProductCategoryID == id).ToListAsync();
             return PartialView(result);
         }
 

@@ -95,7 +95,6 @@ namespace EvneVan.Web.Controllers
         #region Users in Roles
         public ActionResult UsersWithRoles()
         {
-            var query = context.Users.Where(x => x.Id == "").FirstOrDefault();
             var db = context.Users;
 
             var users_in_roles = db.Select(user =>

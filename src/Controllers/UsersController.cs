@@ -22,15 +22,13 @@ namespace EvneVan.Web.Controllers
         // GET: Users
         public async Task<ActionResult> Index()
         {
-            var adminUserViews = db.AdminUserViews;
-            var result = await adminUserViews.ToListAsync();
+            var result = await db.AdminUserViews.ToListAsync();
             return View(result);
         }
 
         public async Task<ActionResult> GetUsersByRoleID(string roleId)
         {
-            var userviews = (db.AdminUserViews.Where(x => x.RoleId == roleId));
-            List<AdminUserView> result = await userviews.ToListAsync();
+            List<AdminUserView> result = await db.AdminUserViews.Where(x => x.RoleId == roleId).ToListAsync();
             return PartialView(result);
         }
 
