@@ -126,16 +126,16 @@ namespace EvneVan.Web.Controllers
                 ViewBag.Controller = this.HttpContext.Request.RequestContext.RouteData.Values["controller"];
                 ViewBag.Action = this.HttpContext.Request.RequestContext.RouteData.Values["action"];
                 ViewBag.Id = this.HttpContext.Request.RequestContext.RouteData.Values["id"];
-                var _User = User.Identity.GetUserId();
+                var userId = User.Identity.GetUserId();
                 // The company is found from the signed-in user's Identity id, so the page only
                 // ever shows the caller's own company.
-                var _Company = db.Companies.Where(x => x.UserId == _User).FirstOrDefault();
+                var company = db.Companies.Where(x => x.UserId == userId).FirstOrDefault();
 
                 // Both an anonymous caller and a user with no company record fall through to the
                 // login redirect.
-                if (User.Identity.IsAuthenticated && _Company != null)
+                if (User.Identity.IsAuthenticated && company != null)
                 {
-                    return View(_Company);
+                    return View(company);
                 }
             }
             catch (Exception ex)

@@ -1,5 +1,6 @@
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
+using EvneVan.Web.CustomEnum;
 using EvneVan.Web.Helpers;
 using EvneVan.Web.Models;
 using EvneVan.Web.ViewModels;
@@ -29,15 +30,14 @@ namespace EvneVan.Web.Controllers
                 ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
                 ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
                 ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
-                int page = 0, pageSize = 30;
+                int skip = 0, pageSize = 30;
 
                 // This marks the session as being in the reports module. It is set before the
                 // query, so it holds even if the query later fails.
                 Session["Module"] = "REPORTS";
-                // Skip takes a row count, not a page number. With page = 0 nothing is skipped, and
-                // at most the 30 newest rows by DateCreated are returned.
-                List<CompanyProductView> results = await db.CompanyProductViews.Where(x=>x.DateOfNextRenewal <= DateTime.Now).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
-                List<CompanyProductViewModel> fileresults = new List<CompanyProductViewModel>();
+                // Nothing is skipped: at most the 30 newest rows by DateCreated are returned.
+                List<CompanyProductView> results = await db.CompanyProductViews.Where(x=>x.DateOfNextRenewal <= DateTime.Now).OrderByDescending(x => x.DateCreated).Skip(skip).Take(pageSize).ToListAsync();
+                List<CompanyProductViewModel> model = new List<CompanyProductViewModel>();
                 Dictionary<string, string> ProductIdentityTable = new Dictionary<string, string>();
 
                 foreach (var item in results)
@@ -57,7 +57,7 @@ namespace EvneVan.Web.Controllers
                     newProduct.ProductTypeID = item.ProductTypeID;
                     newProduct.Status = item.Status;
                     newProduct.Company = new Company { CompanyName = item.CompanyName };
-                    fileresults.Add(newProduct);
+                    model.Add(newProduct);
                     // Dictionary.Add throws on a duplicate alias, and the catch throws it on.
                     ProductIdentityTable.Add(newProduct.CompanyProductIDAlias, newProduct.CompanyProductID);
                 }
@@ -71,7 +71,7 @@ namespace EvneVan.Web.Controllers
                 ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
                 ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
 
-                return View(fileresults);
+                return View(model);
             }
             catch (Exception)
             {
@@ -93,13 +93,13 @@ namespace EvneVan.Web.Controllers
                 ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
                 ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
                 ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
-                int page = 0, pageSize = 30;
+                int skip = 0, pageSize = 30;
 
                 Session["Module"] = "REPORTS";
-                // Only rows with Status 0 are listed. Include loads Company in the same query, so
+                // Only pending products are listed. Include loads Company in the same query, so
                 // the view can read company fields without further lookups.
-                List<CompanyProduct> results = await db.CompanyProducts.Where(x=>x.Status == 0).Include(p => p.Company).OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
-                List<CompanyProductViewModel> fileresults = new List<CompanyProductViewModel>();
+                List<CompanyProduct> results = await db.CompanyProducts.Where(x=>x.Status == (int)ProductStatus.Pending).Include(p => p.Company).OrderByDescending(x => x.DateCreated).Skip(skip).Take(pageSize).ToListAsync();
+                List<CompanyProductViewModel> model = new List<CompanyProductViewModel>();
                 Dictionary<string, string> ProductIdentityTable = new Dictionary<string, string>();
 
                 foreach (var item in results)
@@ -116,7 +116,7 @@ namespace EvneVan.Web.Controllers
                     newProduct.ProductTypeID = item.ProductTypeID;
                     newProduct.Status = item.Status;
                     newProduct.Company = item.Company;
-                    fileresults.Add(newProduct);
+                    model.Add(newProduct);
                     // Aliases are built from the ID and the time string, so two rows collide only
                     // if they share an ID within the same second. A collision throws here.
                     ProductIdentityTable.Add(newProduct.CompanyProductIDAlias, newProduct.CompanyProductID);
@@ -126,7 +126,7 @@ namespace EvneVan.Web.Controllers
                 // ran last owns the alias table.
                 Session["ProductIdentityTable"] = ProductIdentityTable;
 
-                return View(fileresults);
+                return View(model);
             }
             catch (Exception)
             {
@@ -148,12 +148,12 @@ namespace EvneVan.Web.Controllers
                 ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
                 ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
                 ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
-                int page = 0, pageSize = 30;
+                int skip = 0, pageSize = 30;
 
                 Session["Module"] = "REPORTS";
                 // This returns the view rows as stored, with no alias table. Unlike the product
                 // lists, this leaves the session's ProductIdentityTable untouched.
-                List<CompanyProductDemandNoteView> results = await db.CompanyProductDemandNoteViews.OrderByDescending(x=>x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
+                List<CompanyProductDemandNoteView> results = await db.CompanyProductDemandNoteViews.OrderByDescending(x=>x.DateCreated).Skip(skip).Take(pageSize).ToListAsync();
 
 
                 return View(results);
@@ -178,12 +178,12 @@ namespace EvneVan.Web.Controllers
                 ViewBag.Controller = HttpContext.Request.RequestContext.RouteData.Values["controller"];
                 ViewBag.Action = HttpContext.Request.RequestContext.RouteData.Values["action"];
                 ViewBag.Id = HttpContext.Request.RequestContext.RouteData.Values["id"];
-                int page = 0, pageSize = 30;
+                int skip = 0, pageSize = 30;
 
                 Session["Module"] = "REPORTS";
                 // This returns at most 30 receipts, newest first. Like the demand notes report, it
                 // leaves the session's alias table untouched.
-                List<CompanyProductEReceiptView> results = await db.CompanyProductEReceiptViews.OrderByDescending(x => x.DateCreated).Skip(page).Take(pageSize).ToListAsync();
+                List<CompanyProductEReceiptView> results = await db.CompanyProductEReceiptViews.OrderByDescending(x => x.DateCreated).Skip(skip).Take(pageSize).ToListAsync();
 
 
                 return View(results);

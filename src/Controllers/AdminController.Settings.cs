@@ -73,7 +73,7 @@ namespace EvneVan.Web.Controllers
                 int skip = 0;
                 int take = 30;
                 // Only the first page is loaded: skip 0, take 30, highest EmailTemplateID first.
-                var templates = await db.EmailTemplates.OrderByDescending(x => x.EmailTemplateID).ThenByDescending(x => x.EmailTemplateID).Skip(skip).Take(take).ToListAsync();
+                var templates = await db.EmailTemplates.OrderByDescending(x => x.EmailTemplateID).Skip(skip).Take(take).ToListAsync();
                 return View(templates);
             }
             catch (Exception)

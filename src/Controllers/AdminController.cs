@@ -1,4 +1,5 @@
 using Microsoft.AspNet.Identity;
+using EvneVan.Web.CustomEnum;
 using EvneVan.Web.Helpers;
 using EvneVan.Web.Models;
 using EvneVan.Web.ViewModels;
@@ -22,7 +23,7 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                var getPaymentConfirmation = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == 1).OrderBy(x => x.PaymentStatus).ThenBy(x => x.PaymentStatus).ThenByDescending(x => x.PaymentDate).ToListAsync();
+                var getPaymentConfirmation = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == (int)ProductApprovalStatus.Approved).OrderBy(x => x.PaymentStatus).ThenByDescending(x => x.PaymentDate).ToListAsync();
                 var model = new List<CompanyProductViewModel>();
 
                 var dict = new Dictionary<string, string>();
@@ -110,8 +111,8 @@ namespace EvneVan.Web.Controllers
                 var approvalRequest = await db.CompanyProductApprovalRequests.Where(x => x.CompanyProductID == id).FirstOrDefaultAsync();
                 if (approvalRequest == null)
                     return new HttpStatusCodeResult(HttpStatusCode.NotFound);
-                approvalRequest.ApprovalStatus = 1;
-                approvalRequest.PaymentStatus = 1;
+                approvalRequest.ApprovalStatus = (int)ProductApprovalStatus.Approved;
+                approvalRequest.PaymentStatus = (int)PaymentStatus.Paid;
                 approvalRequest.PaymentDate = DateTime.Now;
                 db.Entry(approvalRequest).State = System.Data.Entity.EntityState.Modified;
                 db.CompanyProductEReceipts.Add(new CompanyProductEReceipt() { EReceiptID = Guid.NewGuid().ToString(), CompanyProductApprovalRequestID = approvalRequest.ApprovalRequestID, DateCreated = DateTime.Now, EReceiptUrl = "http://edemandnote.example/ereceipt/" + approvalRequest.ApprovalRequestID });
@@ -139,7 +140,7 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                var checkList = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == 1 && x.PaymentStatus == 1).OrderByDescending(x => x.ApprovalDate).ToListAsync();
+                var checkList = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == (int)ProductApprovalStatus.Approved && x.PaymentStatus == (int)PaymentStatus.Paid).OrderByDescending(x => x.ApprovalDate).ToListAsync();
                 var model = new List<CompanyProductViewModel>();
 
                 var dict = new Dictionary<string, string>();

@@ -53,8 +53,8 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
                 ViewBag.BusinessType = businessTypeList.ToList();
 
                 return View(new CompanyProductBrandViewModel
@@ -115,8 +115,8 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
                 ViewBag.BusinessType = businessTypeList.ToList();
 
                 return View(new CompanyProductBrandViewModel
@@ -177,8 +177,8 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
                 ViewBag.BusinessType = businessTypeList.ToList();
 
                 return View(new CompanyProductBrandViewModel
@@ -239,8 +239,8 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
                 var approvalRequestView = await db.CompanyProductApprovalRequestViews.FirstOrDefaultAsync(x => x.CompanyProductID == companyProductBrand.CompanyProductID);
                 ViewBag.BusinessType = businessTypeList.ToList();
 
@@ -303,8 +303,8 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
                 var inspectionView = await db.CompanyProductInspectionViews.FirstOrDefaultAsync(x => x.CompanyProductID == companyProductBrand.CompanyProductID);
                 if (inspectionView?.DateOfInspection == null) return HttpNotFound();
                 ViewBag.BusinessType = businessTypeList.ToList();
@@ -372,8 +372,8 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
                 var inspectionView = await db.CompanyProductInspectionViews.FirstOrDefaultAsync(x => x.CompanyProductID == companyProductBrand.CompanyProductID);
                 if (inspectionView?.DateOfInspection == null) return HttpNotFound();
                 ViewBag.BusinessType = businessTypeList.ToList();
@@ -441,8 +441,8 @@ namespace EvneVan.Web.Controllers
                     Title = e.GetDescription()
                 });
 
-                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                document = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
                 var approvalRequestView = await db.CompanyProductApprovalRequestViews.FirstOrDefaultAsync(x => x.CompanyProductID == companyProductBrand.CompanyProductID);
                 ViewBag.BusinessType = businessTypeList.ToList();
 
@@ -500,7 +500,7 @@ namespace EvneVan.Web.Controllers
                 
                 var companyProductBrandView = new CompanyProductBrandViewModel();
                 companyProductBrandView.CompanyProductID = storedKey;
-                var companyProductBrand = await db.CompanyProductBrands.Where(x => x.Status == 0 && x.CompanyProductID == storedKey).FirstOrDefaultAsync();
+                var companyProductBrand = await db.CompanyProductBrands.Where(x => x.Status == (int)ProductBrandStatus.Pending && x.CompanyProductID == storedKey).FirstOrDefaultAsync();
 
                 if (companyProductBrand == null)
                 {
@@ -570,7 +570,7 @@ namespace EvneVan.Web.Controllers
                 _companyProductBrand.ManufacturingProcess = companyProductBrand.ManufacturingProcess;
                 _companyProductBrand.PackagingSpecifications = companyProductBrand.PackagingSpecifications;
                 _companyProductBrand.ProductComponent = companyProductBrand.ProductComponent;
-                _companyProductBrand.Status = 1;
+                _companyProductBrand.Status = (int)ProductBrandStatus.Done;
                 await db.SaveChangesAsync();
 
                 Session.Remove("ISCREATEPRODUCTBRAND");
@@ -615,10 +615,10 @@ namespace EvneVan.Web.Controllers
                 }
                 ViewData["CompanyProductID"] = new SelectList(db.CompanyProducts, "CompanyProductID", "ProductName", companyProductBrand.CompanyProductID);
                 ViewBag.BusinessType = new SelectList(businessTypeList, "ID", "Title", companyProductBrand.BusinessType);
-                productPhotoDocument = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == 1);
-                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != 1).ToListAsync();
+                productPhotoDocument = await db.Documents.FirstOrDefaultAsync(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType == (int)DocumentTypeEnum.ProductPhoto);
+                documents = await db.Documents.Where(x => x.OwnerID == companyProductBrand.CompanyProductBrandDocumentID && x.EnumType != (int)DocumentTypeEnum.ProductPhoto).ToListAsync();
 
-                var productBrandCR = new CompanyProductBrandViewModel
+                var brandViewModel = new CompanyProductBrandViewModel
                 {
                     BrandName = companyProductBrand.BrandName,
                     BusinessType = companyProductBrand.BusinessType,
@@ -640,7 +640,7 @@ namespace EvneVan.Web.Controllers
                     Documents = documents
                 };
 
-                return PartialView(productBrandCR);
+                return PartialView(brandViewModel);
             }
             catch (Exception)
             {
@@ -715,16 +715,16 @@ namespace EvneVan.Web.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            var companyProductBrands = await db.CompanyProductBrands.FindAsync(id);
-            if (companyProductBrands == null)
+            var companyProductBrand = await db.CompanyProductBrands.FindAsync(id);
+            if (companyProductBrand == null)
             {
                 return HttpNotFound();
             }
 
-            ViewData["CompanyProductID"] = new SelectList(db.CompanyProducts, "CompanyProductID", "ProductName", companyProductBrands.CompanyProductID);
+            ViewData["CompanyProductID"] = new SelectList(db.CompanyProducts, "CompanyProductID", "ProductName", companyProductBrand.CompanyProductID);
 
 
-            return PartialView(companyProductBrands);
+            return PartialView(companyProductBrand);
         }
 
         protected override void Dispose(bool disposing)

@@ -32,10 +32,10 @@ namespace EvneVan.Web.Controllers
             var filename = Path.GetFileName(file.FileName);
             var ext = Path.GetExtension(filename);
 
-            var nam = spcode + ".jpg";
+            var fileName = spcode + ".jpg";
 
             var avatarFolder = Server.MapPath("~/DataDirectory/User/Avatar");
-            var path = Path.Combine(avatarFolder, nam);
+            var path = Path.Combine(avatarFolder, fileName);
 
             if (!IsInsideFolder(avatarFolder, path))
             {
@@ -56,7 +56,7 @@ namespace EvneVan.Web.Controllers
                         fs.Write(bytes, 0, bytes.Length);
                     }
                 }
-                return Json(new { nama = spcode, nama1 = nam });
+                return Json(new { nama = spcode, nama1 = fileName });
             }
             else
             {
@@ -82,12 +82,10 @@ namespace EvneVan.Web.Controllers
             var filename = Path.GetFileName(file.FileName);
             var ext = Path.GetExtension(filename);
 
-            var nam = ext == ".pdf" ? "" : spcode + ".jpg";
+            var fileName = ext == ".pdf" ? "" : spcode + ".jpg";
 
-            var pat = "";
-
-            var documentFolder = Server.MapPath("~/Uploads/Document/" + pat);
-            var path = Path.Combine(documentFolder, nam);
+            var documentFolder = Server.MapPath("~/Uploads/Document/");
+            var path = Path.Combine(documentFolder, fileName);
 
             if (!IsInsideFolder(documentFolder, path))
             {
@@ -113,7 +111,7 @@ namespace EvneVan.Web.Controllers
                         fs.Write(d, 0, d.Length);
                     }
                 }
-                return Json(new { nama = spcode, nama1 = nam });
+                return Json(new { nama = spcode, nama1 = fileName });
             }
             else
             {

@@ -20,7 +20,7 @@ namespace EvneVan.Web.Controllers
         public async Task<ActionResult> Index()
         {
 
-            List<ProductType> productTypes = await db.ProductTypes.OrderByDescending(x => x.CreatedDate).ThenByDescending(x => x.CreatedDate).ToListAsync();
+            List<ProductType> productTypes = await db.ProductTypes.OrderByDescending(x => x.CreatedDate).ToListAsync();
             return View(productTypes);
         }
 

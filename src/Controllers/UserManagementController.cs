@@ -40,13 +40,13 @@ namespace EvneVan.Web.Controllers
             string sortDirection = Request["order[0][dir]"];
             int totalRecords = 0;
             User user = new User();
-            var NewUserList = user.Users_In_Roles();
-            data = NewUserList.ToList();
+            var allUsers = user.Users_In_Roles();
+            data = allUsers.ToList();
             totalRecords = data.Count;
 
             if (!string.IsNullOrEmpty(searchValue))
             {
-                data = NewUserList.Where(x => x.Username.Contains(searchValue)).ToList();
+                data = allUsers.Where(x => x.Username.Contains(searchValue)).ToList();
             }
             int recFilter = data.Count;
 
@@ -95,9 +95,9 @@ namespace EvneVan.Web.Controllers
         #region Users in Roles
         public ActionResult UsersWithRoles()
         {
-            var db = context.Users;
+            var users = context.Users;
 
-            var users_in_roles = db.Select(user =>
+            var users_in_roles = users.Select(user =>
                     new
                     {
                         UserId = user.Id,
@@ -123,14 +123,14 @@ namespace EvneVan.Web.Controllers
             {
                 if (userid != null)
                 {
-                    UserManager.AddToRole(staffid.ToString(), userid);
+                    UserManager.AddToRole(staffid, userid);
                     ViewBag.staff = staffid;
                     return PartialView(applicationContext.AspNetRoles.ToList());
                 }
                 else
                 {
-                    var StaffEmail = applicationContext.AspNetUsers.Where(x => x.Email == staffid).Select(x => x.Id).FirstOrDefault();
-                    ViewBag.staff = StaffEmail;
+                    var staffUserId = applicationContext.AspNetUsers.Where(x => x.Email == staffid).Select(x => x.Id).FirstOrDefault();
+                    ViewBag.staff = staffUserId;
                     return PartialView(applicationContext.AspNetRoles.ToList());
                 }
 

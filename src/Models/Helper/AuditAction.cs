@@ -56,7 +56,7 @@ namespace EvneVan.Web.Models.Helper
         /// <summary>
         /// Records who performed which controller action and what changed.
         /// </summary>
-        public void CreateAuditTrail(string UserID, string ActionName, string ControlerName, object OldObject, Object NewObject)
+        public void CreateAuditTrail(string UserID, string ActionName, string ControllerName, object OldObject, Object NewObject)
         {
             CompareLogic compareLogic = new CompareLogic();
             compareLogic.Config.MaxDifferences = 99;
@@ -81,7 +81,7 @@ namespace EvneVan.Web.Models.Helper
             AuditEvent appData = new AuditEvent()
             {
                 Action = ActionName,
-                Controler = ControlerName,
+                Controler = ControllerName,
                 DatePerformed = DateTime.Now,
                 UserID = UserID,
                 Id = Guid.NewGuid(),

@@ -8,9 +8,9 @@ namespace EvneVan.Web.Models.Helper
     /// <summary>
     /// No members yet beyond an empty constructor.
     /// </summary>
-    public class USerManager
+    public class UserManager
     {
-        public USerManager()
+        public UserManager()
         {
         }
     }
