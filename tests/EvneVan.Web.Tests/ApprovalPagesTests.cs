@@ -30,7 +30,7 @@ namespace EvneVan.Web.Tests
         private static string Shown(CompanyProductViewModel product) { return product.ProductName + " " + product.ReferenceNumber; }
 
         [Fact]
-        public async Task J3_payment_confirmation_lists_shows_and_confirm_payment_marks_paid_with_one_e_receipt()
+        public async Task Payment_confirmation_lists_shows_and_confirm_payment_marks_paid_with_one_e_receipt()
         {
             var admin = Prepare(new AdminController());
             Assert.Equal("Wire REF1", Shown(await OpenByAlias(admin.PaymentConfirmationList(), admin.paymentconfirmationview)));
@@ -46,7 +46,7 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task J4_approval_checklist_leads_to_the_paid_product()
+        public async Task Approval_checklist_leads_to_the_paid_product()
         {
             Execute("UPDATE CompanyProductApprovalRequests SET PaymentStatus = 1, PaymentDate = '2024-03-03 00:00:00' WHERE ApprovalRequestID = 'r1'");
             var admin = Prepare(new AdminController());
@@ -55,14 +55,14 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task J5_disapproved_list_leads_to_the_disapproved_product()
+        public async Task Disapproved_list_leads_to_the_disapproved_product()
         {
             var admin = Prepare(new AdminController());
             Assert.Equal("Plug REF2", Shown(await OpenByAlias(admin.DisapprovedProducts(), admin.Disapproved)));
         }
 
         [Fact]
-        public async Task J8_pending_product_pages_show_the_product_by_alias_and_by_id()
+        public async Task Pending_product_pages_show_the_product_by_alias_and_by_id()
         {
             var admin = Prepare(new AdminController());
             Assert.Equal("Wire REF1", Shown(await OpenByAlias(admin.PaymentConfirmationList(), admin.pendingproducts)));
@@ -71,7 +71,7 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public void J6_reason_pickers_carry_the_product_id()
+        public void Reason_pickers_carry_the_product_id()
         {
             var admin = Prepare(new AdminController());
             Assert.Equal("p1", Assert.IsType<PartialViewResult>(admin.SelectReasonForApproval("p1")).ViewBag.CompanyProductID);
@@ -79,7 +79,7 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task J7_companies_stores_aliases_that_pendingcompany_opens_with_the_owner_and_products()
+        public async Task Companies_stores_aliases_that_pendingcompany_opens_with_the_owner_and_products()
         {
             var admin = Prepare(new AdminController());
             var rows = (List<CompanyViewModel>)Assert.IsType<ViewResult>(await admin.Companies()).Model;

@@ -26,7 +26,7 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task J9_the_picker_offers_the_admin_users_and_scheduling_adds_the_inspection_both_lists_show()
+        public async Task Inspection_picker_offers_the_admin_users_and_scheduling_adds_the_inspection_both_lists_show()
         {
             var picker = Assert.IsType<PartialViewResult>(Prepare(new AdminController()).SelectInspectorForInspection("cp1"));
             Assert.Equal("insp1 Ngozi Eze", string.Join(",", ((SelectList)picker.ViewBag.UserId).Select(x => x.Value + " " + x.Text)));
@@ -41,9 +41,9 @@ namespace EvneVan.Web.Tests
         }
 
         [Theory]
-        [InlineData(false, "")] // J10: view InspectionCheckList, by the action's name
-        [InlineData(true, "ScheduledInspection")] // J11
-        public async Task J10_J11_the_list_alias_leads_to_the_product(bool scheduled, string viewName)
+        [InlineData(false, "")] // the inspection checklist: view InspectionCheckList, by the action's name
+        [InlineData(true, "ScheduledInspection")] // the scheduled inspection list
+        public async Task Inspection_list_alias_leads_to_the_product(bool scheduled, string viewName)
         {
             await Prepare(new AdminController()).ScheduleForInspection("cp1", "insp1", "2024-05-01");
             var admin = Prepare(new AdminController());
@@ -81,7 +81,7 @@ namespace EvneVan.Web.Tests
         }
 
         [Fact]
-        public async Task J12_pushinspectionlist_shows_the_signed_in_users_company_and_sends_a_user_without_one_to_login()
+        public async Task Pushinspectionlist_shows_the_signed_in_users_company_and_sends_a_user_without_one_to_login()
         {
             var view = Assert.IsType<ViewResult>(await Prepare(new AdminController(), "comp1").PushInspectionList(null));
             Assert.Equal("Acme", ((Company)view.Model).CompanyName);
