@@ -8,7 +8,7 @@ namespace EvneVan.Web.Commands
 {
     public class Company
     {
-        ApplicationContext context = new ApplicationContext();
+        ApplicationContext context;
         public Company(ApplicationContext context)
         {
             this.context = context;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data.Entity;
 using System.Linq;
@@ -6,6 +7,7 @@ using System.Net;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
+using EvneVan.Web.ViewModels;
 
 namespace EvneVan.Web.Controllers
 {
@@ -33,7 +35,7 @@ namespace EvneVan.Web.Controllers
 
                
 
-                var idMappingTable = Session["ProductIdentityTable"] as System.Collections.Generic.Dictionary<string, string>;
+                var idMappingTable = Session["ProductIdentityTable"] as Dictionary<string, string>;
 
                 // The route id is an alias looked up in the session's ProductIdentityTable; the
                 // stored product key is never taken from the URL. If the session lacks the table,
@@ -47,7 +49,7 @@ namespace EvneVan.Web.Controllers
                     return HttpNotFound();
                 }
 
-                var productView = new ViewModels.CompanyProductViewModel
+                var productView = new CompanyProductViewModel
                 {
                     CompanyProductID=product.CompanyProductID,
                     CompanyProductIDAlias="",
@@ -86,7 +88,7 @@ namespace EvneVan.Web.Controllers
                 }
                    
 
-                var idMappingTable = Session["ProductIdentityTable"] as System.Collections.Generic.Dictionary<string, string>;
+                var idMappingTable = Session["ProductIdentityTable"] as Dictionary<string, string>;
 
                 var storedKey = idMappingTable[id];
 
@@ -97,7 +99,7 @@ namespace EvneVan.Web.Controllers
                     return HttpNotFound();
                 }
 
-                var productView = new ViewModels.CompanyProductViewModel
+                var productView = new CompanyProductViewModel
                 {
                     CompanyProductID = product.CompanyProductID,
                     CompanyProductIDAlias = "",

@@ -23,12 +23,12 @@ namespace EvneVan.Web.Controllers
             try
             {
                 Session["Module"] = "PRODUCTS";
-                var getPaymentConfirmation = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == (int)ProductApprovalStatus.Approved).OrderBy(x => x.PaymentStatus).ThenByDescending(x => x.PaymentDate).ToListAsync();
+                var paymentConfirmations = await db.CompanyProductApprovalRequestViews.Where(x => x.ApprovalStatus == (int)ProductApprovalStatus.Approved).OrderBy(x => x.PaymentStatus).ThenByDescending(x => x.PaymentDate).ToListAsync();
                 var model = new List<CompanyProductViewModel>();
 
                 var dict = new Dictionary<string, string>();
                 int identityTableNum = 0;
-                foreach (var pc in getPaymentConfirmation)
+                foreach (var pc in paymentConfirmations)
                 {
                     var cp = new CompanyProductViewModel()
                     {

@@ -28,8 +28,8 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> Details(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            EvneVan.Web.Models.Document document;
+            CompanyProductBrand companyProductBrand;
+            Document document;
             List<Document> documents;
 
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -90,8 +90,8 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> PendingDetails(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            EvneVan.Web.Models.Document document;
+            CompanyProductBrand companyProductBrand;
+            Document document;
             List<Document> documents;
 
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -152,8 +152,8 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> PaymentConfirmationDetails(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            EvneVan.Web.Models.Document document;
+            CompanyProductBrand companyProductBrand;
+            Document document;
             List<Document> documents;
 
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -214,8 +214,8 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> DisapprovedDetails(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            EvneVan.Web.Models.Document document;
+            CompanyProductBrand companyProductBrand;
+            Document document;
             List<Document> documents;
 
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -278,8 +278,8 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> InspectionDetails(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            EvneVan.Web.Models.Document document;
+            CompanyProductBrand companyProductBrand;
+            Document document;
             List<Document> documents;
 
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -347,8 +347,8 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> ScheduledInspectionDetails(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            EvneVan.Web.Models.Document document;
+            CompanyProductBrand companyProductBrand;
+            Document document;
             List<Document> documents;
 
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -416,8 +416,8 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> ApprovalDetails(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            EvneVan.Web.Models.Document document;
+            CompanyProductBrand companyProductBrand;
+            Document document;
             List<Document> documents;
 
             ViewBag.BaseUrl = ConfigurationManager.AppSettings.Get("BaseUrl");
@@ -504,7 +504,7 @@ namespace EvneVan.Web.Controllers
 
                 if (companyProductBrand == null)
                 {
-                    companyProductBrand = new Models.CompanyProductBrand
+                    companyProductBrand = new CompanyProductBrand
                     {
                         BrandName = "Unsaved Product Brand",
                         BusinessType = 0,
@@ -588,9 +588,9 @@ namespace EvneVan.Web.Controllers
 
         public async Task<ActionResult> Edit(long? id)
         {
-            EvneVan.Web.Models.CompanyProductBrand companyProductBrand;
-            List<EvneVan.Web.Models.Document> documents;
-            EvneVan.Web.Models.Document productPhotoDocument;
+            CompanyProductBrand companyProductBrand;
+            List<Document> documents;
+            Document productPhotoDocument;
 
            
             try

@@ -155,7 +155,7 @@ namespace EvneVan.Web.Query
                 // encoded form, such as &lt;p&gt;, reaches the recipient as real tags.
                 msg.Body = System.Web.HttpUtility.HtmlDecode(message.Body);
 
-                System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient(Smtp, Convert.ToInt32(Port));
+                System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient(Smtp, Port);
                 System.Net.NetworkCredential NetworkCredential = new System.Net.NetworkCredential(EmailAddress,Password);
                 smtpClient.Credentials = NetworkCredential;
                 // The client requires SSL, so the configured server and port must accept TLS.
