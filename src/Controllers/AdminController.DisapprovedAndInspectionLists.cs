@@ -10,14 +10,9 @@ using System.Web;
 using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
-using EvneVan.Web;
 using EvneVan.Web.Helpers;
 using EvneVan.Web.Models;
 using EvneVan.Web.ViewModels;
-using System.Web.Configuration;
-using Microsoft.SqlServer.Server;
-using System.Dynamic;
-using RestSharp;
 
 namespace EvneVan.Web.Controllers
 {

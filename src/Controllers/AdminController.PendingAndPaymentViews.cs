@@ -11,7 +11,6 @@ using Microsoft.AspNet.Identity;
 using EvneVan.Web.ViewModels;
 using System.Data.Entity;
 using System.Data;
-using KellermanSoftware.CompareNetObjects;
 
 namespace EvneVan.Web.Controllers
 {

@@ -9,10 +9,8 @@ using System.Web;
 using System.Web.Mvc;
 using EvneVan.Web.Models;
 using System.Threading.Tasks;
-using System.Dynamic;
 using EvneVan.Web.CustomEnum;
 using EvneVan.Web.ViewModels;
-using System.Linq.Expressions;
 
 namespace EvneVan.Web.Controllers
 {

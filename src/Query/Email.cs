@@ -2,7 +2,6 @@ using EvneVan.Web.Models;
 using System;
 using System.Data.Entity;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Web;
 
 namespace EvneVan.Web.Query
