@@ -52,7 +52,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
         }
 
         public async Task<ActionResult> PendingCompany(string id)
@@ -165,7 +164,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return View(new CompanyProductViewModel());
         }
 
         public async Task<ActionResult> PendingProductProcessDeclaration()

@@ -63,8 +63,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
-
         }
         public async Task<ActionResult> InspectionChecklist()
         {
@@ -109,8 +107,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
-
         }
         public async Task<ActionResult> ScheduledInspectionList()
         {
@@ -155,8 +151,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
-
         }
     }
 }

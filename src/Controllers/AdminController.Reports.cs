@@ -77,8 +77,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return RedirectToAction("login", "admin");
         }
 
         #endregion Companies Due for renewal tab
@@ -132,8 +130,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return RedirectToAction("login", "admin");
         }
 
         #endregion Default list report
@@ -162,8 +158,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return RedirectToAction("login", "admin");
         }
 
         #endregion Generated Demand Notes report
@@ -192,8 +186,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return RedirectToAction("login", "admin");
         }
 
         #endregion Generated E-Receipts report 

@@ -57,7 +57,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
         }
 
         public async Task<ActionResult> PaymentConfirmationDetails(string id)
@@ -94,7 +93,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
         }
 
         [HttpPost, ValidateAntiForgeryToken, ActionName("confirm-payment")]
@@ -174,7 +172,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
         }
 
         public async Task<ActionResult> ApprovalCheckDetails(string id)
@@ -219,7 +216,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-            return RedirectToAction("login", "admin");
         }
 
 

@@ -82,8 +82,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return View(new CompanyProductBrandViewModel());
         }
 
         public async Task<ActionResult> PendingDetails(long? id)
@@ -144,8 +142,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return View(new CompanyProductBrandViewModel());
         }
 
         public async Task<ActionResult> PaymentConfirmationDetails(long? id)
@@ -206,8 +202,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return View(new CompanyProductBrandViewModel());
         }
 
         public async Task<ActionResult> DisapprovedDetails(long? id)
@@ -270,8 +264,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return View(new CompanyProductBrandViewModel());
         }
 
         public async Task<ActionResult> InspectionDetails(long? id)
@@ -339,8 +331,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return View(new CompanyProductBrandViewModel());
         }
 
         public async Task<ActionResult> ScheduledInspectionDetails(long? id)
@@ -408,8 +398,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return View(new CompanyProductBrandViewModel());
         }
 
         public async Task<ActionResult> ApprovalDetails(long? id)
@@ -472,8 +460,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return View(new CompanyProductBrandViewModel());
         }
 
         public async Task<ActionResult> Create(string id)
@@ -579,9 +565,6 @@ namespace EvneVan.Web.Controllers
             {
                 throw;
             }
-
-            return Redirect(ViewBag.BaseUrl + "/admin/pendingproduct/" + companyProductBrand.CompanyProductID);
-            
         }
 
         public async Task<ActionResult> Edit(long? id)

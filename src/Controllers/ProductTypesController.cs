@@ -97,7 +97,6 @@ namespace EvneVan.Web.Controllers
             catch (Exception)
             {
                 throw;
-                return RedirectToAction("Index");
             }
         }
 
@@ -147,7 +146,6 @@ namespace EvneVan.Web.Controllers
             catch (Exception)
             {
                 throw;
-                return RedirectToAction("index");
             }
 
         }

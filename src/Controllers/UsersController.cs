@@ -120,7 +120,6 @@ namespace EvneVan.Web.Controllers
             catch (Exception)
             {
                 throw;
-                return RedirectToAction("Index");
             }
         }
 
@@ -184,7 +183,6 @@ namespace EvneVan.Web.Controllers
             catch (Exception)
             {
                 throw;
-                return RedirectToAction("index");
             }
         }
 
